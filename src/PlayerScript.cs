@@ -2493,7 +2493,7 @@ public class PlayerScript : MonoBehaviour
 		return ret;
 	}
 	
-	public bool CanUpgrade(skill skill, bool hull)
+	public bool CanUpgrade(skill skill, bool hull = false)
 	{
 		int curRank = GetRank(skill, hull);
 		int cost = GetUpgradeCost(skill, curRank);
@@ -2514,7 +2514,7 @@ public class PlayerScript : MonoBehaviour
 	/// <param name="skill"></param>
 	/// <param name="hull"></param>
 	/// <returns></returns>
-	public int GetRank(skill skill, bool hull)
+	public int GetRank(skill skill, bool hull = false)
 	{
 		if (hull)
 		{
@@ -2724,7 +2724,7 @@ public class PlayerScript : MonoBehaviour
 		return ret;
 	}
 	
-	public bool StartUpgrade(skill skill, bool hull)
+	public bool StartUpgrade(skill skill, bool hull = false)
 	{
 		if(IsPurchasing(skill))
 		{
@@ -2768,7 +2768,7 @@ public class PlayerScript : MonoBehaviour
 	/// <param name="skill"></param>
 	/// <param name="hull"></param>
 	/// <returns>Returns the time at which the upgrade completes (returns -1 if not currently upgrading)</returns>
-	public float GetUpgradeTimer(skill skill, bool hull)
+	public float GetUpgradeTimer(skill skill, bool hull = false)
 	{
 		if (hull)
 		{
@@ -4032,9 +4032,9 @@ public class PlayerScript : MonoBehaviour
 		ShipScript target = GetTargetById(shipId);
 		if (target)
 		{
-			// forceit applies the effect even where local checks would refuse it, because the
+			// isRemote applies the effect even where local checks would refuse it, because the
 			// sender has already decided the outcome.
-			target.EMPEffect(duration, forceit: true);
+			target.EMPEffect(duration, isRemote: true);
 		}
 	}
 
@@ -4052,7 +4052,7 @@ public class PlayerScript : MonoBehaviour
 		ShipScript target = GetTargetById(shipId);
 		if (target)
 		{
-			target.LastStandEffect(duration, 0f, forceit: true);
+			target.LastStandEffect(duration, 0f, isRemote: true);
 		}
 	}
 
@@ -4070,7 +4070,7 @@ public class PlayerScript : MonoBehaviour
 		ShipScript target = GetTargetById(shipId);
 		if (target)
 		{
-			target.BerserkEffect(duration, 0f, forceit: true);
+			target.BerserkEffect(duration, 0f, isRemote: true);
 		}
 	}
 
@@ -4088,7 +4088,7 @@ public class PlayerScript : MonoBehaviour
 		ShipScript target = GetTargetById(shipId);
 		if (target)
 		{
-			target.DreadEffect(duration, 0f, forceit: true);
+			target.DreadEffect(duration, 0f, isRemote: true);
 		}
 	}
 
@@ -4106,7 +4106,7 @@ public class PlayerScript : MonoBehaviour
 		ShipScript target = GetTargetById(shipId);
 		if (target)
 		{
-			target.mutiny(true, tutorial: false);
+			target.mutiny(true, ignoreBigCheck: false);
 		}
 	}
 

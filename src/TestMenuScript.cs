@@ -499,14 +499,14 @@ public class TestMenuScript : MonoBehaviour
                     ipAddress = ipadd.ToString();
                     MasterServer.ipAddress = ipAddress;
                     Network.natFacilitatorIP = ipAddress;
-                    this.print(MasterServer.ipAddress);
+                    print(MasterServer.ipAddress);
                     userOnline = true;
                     break;
                 }
             }
             catch (System.Exception e)
             {
-                this.print(e);
+                print(e);
             }
         }
 
@@ -517,11 +517,11 @@ public class TestMenuScript : MonoBehaviour
             {
                 MasterServer.ClearHostList();
                 MasterServer.RequestHostList(gameName);
-                this.print("refresh");
+                print("refresh");
             }
             catch (System.Exception e)
             {
-                this.print(e);
+                print(e);
             }
         }
     }
@@ -1805,6 +1805,7 @@ public class TestMenuScript : MonoBehaviour
             GUILayout.BeginVertical("UpgradesRow");
         }
 
+        int cost;
         GUILayout.BeginHorizontal();
         {
             GUILayout.BeginVertical();
@@ -1812,7 +1813,7 @@ public class TestMenuScript : MonoBehaviour
                 GUILayout.Label(PlayerStats.getPerkGUIName(perk).ToUpper(), "PerkTitle");
                 GUILayout.BeginHorizontal();
                 // Cost for the next level, starting at 2 for level 0.
-                int cost = 2;
+                cost = 2;
                 if (amount == 1)
                 {
                     cost = 3;
@@ -2801,6 +2802,8 @@ public class TestMenuScript : MonoBehaviour
             random = true;
         }
 
+        string style = string.Empty;
+        string[] missions = new string[0];
         GUILayout.BeginArea(new Rect(0, 0, Screen.width, Screen.height/2));
         {
             GUILayout.BeginVertical();
@@ -2823,8 +2826,6 @@ public class TestMenuScript : MonoBehaviour
 
                 GUILayout.BeginHorizontal();
                 GUILayout.FlexibleSpace();
-                string style = string.Empty;
-                string[] missions = new string[0];
 
                 if (alliance)
                 {

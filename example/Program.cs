@@ -1,0 +1,92 @@
+// The engine's part, and no more: loads the first scene, runs frames, hands the player's input on and prints the screen.
+// Commands, one a line: click NAME[#n] | key NAME | mouse X Y | press X Y | rpress X Y | wait SECONDS | show
+using System;
+using System.Globalization;
+using UnityEngine;
+
+static class Program
+{
+	static int Main(string[] args)
+	{
+		int prefs = Array.IndexOf(args, "--prefs");
+		if (prefs >= 0 && prefs + 1 < args.Length)
+		{
+			PlayerPrefs.Folder = args[prefs + 1];
+		}
+		Engine.Boot();
+		Engine.Run(0.5f);
+		Show();
+		string line;
+		while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
+		{
+			string[] w = line.Trim().Split(' ', 2);
+			string rest = w.Length > 1 ? w[1].Trim() : "";
+			string[] xy = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			switch (w[0])
+			{
+				case "":
+				case "show":
+					break;
+				case "click":
+					string why = GUI.Click(rest);
+					if (why != null)
+					{
+						Console.WriteLine("! " + why);
+						continue;
+					}
+					Engine.Run(2 * Engine.FrameTime);
+					break;
+				case "key":
+					KeyCode key;
+					if (!Enum.TryParse(rest, out key))
+					{
+						Console.WriteLine("! no key " + rest);
+						continue;
+					}
+					Input.Key(key, true);
+					Input.Key(key, false);
+					Engine.Run(3 * Engine.FrameTime);
+					break;
+				case "mouse":
+				case "press":
+				case "rpress":
+					if (xy.Length != 2)
+					{
+						Console.WriteLine("! " + w[0] + " X Y");
+						continue;
+					}
+					Input.MoveMouse(Number(xy[0]), Number(xy[1]));
+					if (w[0] != "mouse")
+					{
+						int button = w[0] == "press" ? 0 : 1;
+						Input.Mouse(button, true);
+						Input.Mouse(button, false);
+					}
+					Engine.Run(3 * Engine.FrameTime);
+					break;
+				case "wait":
+					Engine.Run(Number(rest));
+					break;
+				default:
+					Console.WriteLine("! commands: click NAME[#n], key NAME, mouse X Y, press X Y, rpress X Y, wait SECONDS, show");
+					continue;
+			}
+			if (!Engine.QuitRequested)
+			{
+				Show();
+			}
+		}
+		return 0;
+	}
+
+	static float Number(string s)
+	{
+		return float.Parse(s, CultureInfo.InvariantCulture);
+	}
+
+	static void Show()
+	{
+		Console.WriteLine("== " + Engine.CurrentScene + "  t=" + Time.time.ToString("0.0", CultureInfo.InvariantCulture) + "s ==");
+		Console.Write(GUI.Dump());
+	}
+}

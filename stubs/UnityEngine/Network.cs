@@ -1,0 +1,371 @@
+// Part of a plain local stand-in for the Unity engine's legacy networking and its master server:
+// no peers and no sockets. It is not the engine.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum NetworkConnectionError
+	{
+		NoError = 0,
+		ConnectionFailed = 15,
+		AlreadyConnectedToServer = 16,
+		TooManyConnectedPlayers = 18,
+		AlreadyConnectedToAnotherServer = -1,
+		CreateSocketOrThreadFailure = -2,
+		IncorrectParameters = -3,
+		EmptyConnectTarget = -4
+	}
+
+	public enum NetworkDisconnection
+	{
+		LostConnection = 20,
+		Disconnected = 19
+	}
+
+	public enum MasterServerEvent
+	{
+		RegistrationFailedGameName = 0,
+		RegistrationFailedGameType = 1,
+		RegistrationFailedNoServer = 2,
+		RegistrationSucceeded = 3,
+		HostListReceived = 4
+	}
+
+	public enum ConnectionTesterStatus
+	{
+		Error = -2,
+		Undetermined = -1,
+		PublicIPIsConnectable = 2,
+		PublicIPPortBlocked = 3,
+		PublicIPNoServerStarted = 4,
+		LimitedNATPunchthroughPortRestricted = 5,
+		LimitedNATPunchthroughSymmetric = 6,
+		NATpunchthroughFullCone = 7,
+		NATpunchthroughAddressRestrictedCone = 8
+	}
+
+	public enum RPCMode
+	{
+		Server = 0,
+		Others = 1,
+		All = 2,
+		OthersBuffered = 5,
+		AllBuffered = 6
+	}
+
+	[AttributeUsage(AttributeTargets.Method)]
+	public class RPC : Attribute
+	{
+	}
+
+	/// <summary>A peer. Every peer here is this machine.</summary>
+	public struct NetworkPlayer
+	{
+		public string ipAddress { get { return "127.0.0.1"; } }
+		public int port { get { return Network.listenPort; } }
+
+		public override string ToString()
+		{
+			return Network.isServer ? "0" : "-1";
+		}
+	}
+
+	public struct NetworkMessageInfo
+	{
+	}
+
+	public class HostData
+	{
+		public string gameType;
+		public string gameName;
+		public string comment;
+		public int connectedPlayers;
+		public int playerLimit;
+		public string[] ip;
+		public int port;
+		public bool useNat;
+	}
+
+	/// <summary>The state sent by OnSerializeNetworkView: writing appends values, reading takes them in order.</summary>
+	public class BitStream
+	{
+		private readonly List<object> values;
+		private int next;
+
+		internal BitStream(bool writing) : this(writing, new List<object>())
+		{
+		}
+
+		private BitStream(bool writing, List<object> values)
+		{
+			isWriting = writing;
+			this.values = values;
+		}
+
+		/// <summary>A reading stream over the values written so far.</summary>
+		internal BitStream ToReader()
+		{
+			return new BitStream(false, values);
+		}
+
+		public bool isWriting { get; private set; }
+		public bool isReading { get { return !isWriting; } }
+
+		public void Serialize(ref bool value) { Pass(ref value); }
+		public void Serialize(ref int value) { Pass(ref value); }
+		public void Serialize(ref float value) { Pass(ref value); }
+		public void Serialize(ref Vector3 value) { Pass(ref value); }
+		public void Serialize(ref Quaternion value) { Pass(ref value); }
+
+		private void Pass<T>(ref T value)
+		{
+			if (isWriting)
+			{
+				values.Add(value);
+			}
+			else if (next < values.Count)
+			{
+				value = (T)values[next++];
+			}
+		}
+	}
+
+	public class NetworkView : Behaviour
+	{
+		public Component observed { get; set; }
+
+		/// <summary>Everything is local, so this peer owns every view.</summary>
+		public bool isMine { get { return true; } }
+
+		/// <summary>Others reach no one; All, and Server on the server, call the method on this object's scripts.</summary>
+		public void RPC(string name, RPCMode mode, params object[] args)
+		{
+			if (mode == RPCMode.Others || mode == RPCMode.OthersBuffered || (mode == RPCMode.Server && !Network.isServer))
+			{
+				return;
+			}
+			foreach (MonoBehaviour script in GetComponents<MonoBehaviour>())
+			{
+				Engine.Invoke(script, name, args);
+			}
+		}
+	}
+
+	public static class Network
+	{
+		private static bool server;
+		private static bool client;
+		private static bool disconnecting;
+		private static bool pumped;
+		private static readonly List<(string message, object[] args)> later = new List<(string, object[])>();
+		internal static int connections;
+		internal static int listenPort;
+		internal static bool useNat;
+
+		public static bool isServer { get { return server; } }
+		public static bool isClient { get { return client; } }
+		public static string natFacilitatorIP { get; set; } = string.Empty;
+
+		public static NetworkConnectionError InitializeServer(int connections, int listenPort, bool useNat)
+		{
+			if (server || client)
+			{
+				return NetworkConnectionError.CreateSocketOrThreadFailure;
+			}
+			server = true;
+			Network.connections = connections;
+			Network.listenPort = listenPort;
+			Network.useNat = useNat;
+			return NetworkConnectionError.NoError;
+		}
+
+		/// <summary>There is no peer to reach: the attempt starts, then fails.</summary>
+		public static NetworkConnectionError Connect(HostData hostData)
+		{
+			Send("OnFailedToConnect", NetworkConnectionError.ConnectionFailed);
+			return NetworkConnectionError.NoError;
+		}
+
+		/// <summary>As in Unity, the server too gets OnDisconnectedFromServer, while isServer is still true.</summary>
+		public static void Disconnect()
+		{
+			if (!(server || client) || disconnecting)
+			{
+				return;
+			}
+			disconnecting = true;
+			try
+			{
+				MasterServer.UnregisterHost();
+				Engine.Broadcast("OnDisconnectedFromServer", NetworkDisconnection.Disconnected);
+			}
+			finally
+			{
+				server = false;
+				client = false;
+				disconnecting = false;
+			}
+		}
+
+		/// <summary>No facilitator to test against.</summary>
+		public static ConnectionTesterStatus TestConnection()
+		{
+			return ConnectionTesterStatus.Error;
+		}
+
+		public static ConnectionTesterStatus TestConnectionNAT()
+		{
+			return ConnectionTesterStatus.Error;
+		}
+
+		public static Object Instantiate(Object prefab, Vector3 position, Quaternion rotation, int group)
+		{
+			return Object.Instantiate(prefab, position, rotation);
+		}
+
+		public static void Destroy(GameObject gameObject)
+		{
+			Object.Destroy(gameObject);
+		}
+
+		public static void RemoveRPCs(NetworkPlayer playerToClear)
+		{
+		}
+
+		public static void RemoveRPCsInGroup(int group)
+		{
+		}
+
+		/// <summary>
+		/// Sends a message that Unity delivers after the call has returned (the master server's
+		/// answers, a failed connection): it waits for the next Pump. Until the frame loop has
+		/// called Pump once, it goes out at once.
+		/// </summary>
+		internal static void Send(string message, params object[] args)
+		{
+			if (pumped)
+			{
+				later.Add((message, args));
+			}
+			else
+			{
+				Engine.Broadcast(message, args);
+			}
+		}
+
+		/// <summary>Called by the frame loop once a frame: delivers the messages sent since the last call.</summary>
+		internal static void Pump()
+		{
+			pumped = true;
+			var due = later.ToArray();
+			later.Clear();
+			foreach (var (message, args) in due)
+			{
+				Engine.Broadcast(message, args);
+			}
+		}
+
+		/// <summary>Forgets every peer, host and pending message (a fresh start of the engine).</summary>
+		internal static void Reset()
+		{
+			server = client = disconnecting = pumped = false;
+			later.Clear();
+			connections = listenPort = 0;
+			useNat = false;
+			natFacilitatorIP = string.Empty;
+			MasterServer.Reset();
+		}
+	}
+
+	public static class MasterServer
+	{
+		private static readonly List<HostData> hosts = new List<HostData>();
+		private static HostData mine;
+		private static HostData[] polled = new HostData[0];
+
+		public static string ipAddress { get; set; } = string.Empty;
+
+		/// <summary>Reaching the master server needs its name to resolve.</summary>
+		private static bool Reachable()
+		{
+			if (string.IsNullOrWhiteSpace(ipAddress))
+			{
+				return false;
+			}
+			try
+			{
+				return System.Net.Dns.GetHostAddresses(ipAddress).Length > 0;
+			}
+			catch (Exception)
+			{
+				return false;
+			}
+		}
+
+		public static void RegisterHost(string gameTypeName, string gameName, string comment)
+		{
+			if (!Network.isServer)
+			{
+				Network.Send("OnMasterServerEvent", MasterServerEvent.RegistrationFailedNoServer);
+				return;
+			}
+			if (!Reachable())
+			{
+				Network.Send("OnFailedToConnectToMasterServer", NetworkConnectionError.CreateSocketOrThreadFailure);
+				return;
+			}
+			hosts.Remove(mine);
+			mine = new HostData
+			{
+				gameType = gameTypeName,
+				gameName = gameName,
+				comment = comment,
+				connectedPlayers = 1,
+				playerLimit = Network.connections + 1,
+				ip = new[] { "127.0.0.1" },
+				port = Network.listenPort,
+				useNat = Network.useNat
+			};
+			hosts.Add(mine);
+			Network.Send("OnMasterServerEvent", MasterServerEvent.RegistrationSucceeded);
+		}
+
+		public static void UnregisterHost()
+		{
+			hosts.Remove(mine);
+			mine = null;
+		}
+
+		/// <summary>Lists the hosts of that type registered in this process.</summary>
+		public static void RequestHostList(string gameTypeName)
+		{
+			if (!Reachable())
+			{
+				Network.Send("OnFailedToConnectToMasterServer", NetworkConnectionError.CreateSocketOrThreadFailure);
+				return;
+			}
+			polled = hosts.Where(h => h.gameType == gameTypeName).ToArray();
+			Network.Send("OnMasterServerEvent", MasterServerEvent.HostListReceived);
+		}
+
+		public static HostData[] PollHostList()
+		{
+			return polled;
+		}
+
+		public static void ClearHostList()
+		{
+			polled = new HostData[0];
+		}
+
+		internal static void Reset()
+		{
+			hosts.Clear();
+			mine = null;
+			polled = new HostData[0];
+			ipAddress = string.Empty;
+		}
+	}
+}
