@@ -17,6 +17,14 @@ public class Game : IDisposable
 		Engine.ErrorLog = null;
 		PlayerPrefs.Folder = PrefsFolder;
 		DemoMode.isDemoMode = true;
+		Reload();
+	}
+
+	/// <summary>Reads the saved stats again, as a new start of the program does.</summary>
+	public static void Reload()
+	{
+		typeof(PlayerStats).GetField("stats", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)
+			.SetValue(null, Activator.CreateInstance(typeof(PlayerStats), true));
 	}
 
 	/// <summary>Boots the game from its first scene; with the prelude watched, that is the menu.</summary>
@@ -57,6 +65,34 @@ public class Game : IDisposable
 	public bool Shows(string text)
 	{
 		return GUI.Controls.Any(c => c.Text == text);
+	}
+
+	/// <summary>Whether the button named as a player names it is on the screen and enabled.</summary>
+	public bool Enabled(string name)
+	{
+		return GUI.Controls.Any(c => c.Kind == "button" && c.Key == name && c.Enabled);
+	}
+
+	public string LastScene
+	{
+		get { return Engine.SceneRequests.LastOrDefault(); }
+	}
+
+	/// <summary>What the game printed while the action ran.</summary>
+	public static string Printed(Action action)
+	{
+		TextWriter old = Console.Out;
+		StringWriter w = new StringWriter();
+		Console.SetOut(w);
+		try
+		{
+			action();
+		}
+		finally
+		{
+			Console.SetOut(old);
+		}
+		return w.ToString();
 	}
 
 	public T Find<T>(string name) where T : Component

@@ -181,7 +181,7 @@ namespace UnityEngine
 			{
 				return "texture " + Texture;
 			}
-			return Kind + " \"" + Text + "\"" + (string.IsNullOrEmpty(Style) ? "" : " {" + Style + "}") + (Enabled ? "" : " disabled");
+			return Kind + " \"" + Text.Replace("\n", " / ") + "\"" + (string.IsNullOrEmpty(Style) ? "" : " {" + Style + "}") + (Enabled ? "" : " disabled");
 		}
 	}
 
