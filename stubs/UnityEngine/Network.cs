@@ -153,6 +153,12 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>
+	/// This peer alone. Messages to every script: OnMasterServerEvent and OnFailedToConnectToMasterServer
+	/// (the master server's answers) and OnFailedToConnect (Connect) a frame later; OnDisconnectedFromServer
+	/// at once on Disconnect. OnPlayerConnected, OnPlayerDisconnected and OnConnectedToServer need a
+	/// second peer, which there is not, so they never happen.
+	/// </summary>
 	public static class Network
 	{
 		private static bool server;
