@@ -31,7 +31,12 @@ public class AOEShockScript : AOEScript {
 	}
 
 	void Awake(){
-		collider.GetComponent<SphereCollider>().radius = damageRadius;
 		timer = Time.time + time;
+	}
+	
+	// The radius is applied in Start: ShockBulletScript sets damageRadius only after Instantiate
+	// has run Awake, so in Awake it would still be the prefab's value.
+	void Start(){
+		collider.GetComponent<SphereCollider>().radius = damageRadius;
 	}
 }

@@ -93,11 +93,10 @@ public class BotController
 			if (player.metal - reserve < player.GetPrice(s) || player.OnCooldown(s)) {
 				return false;
 			}
-			if (createShip(s)) {
-				buildIndex = (buildIndex + 1) % buildOrder.Length;
-				return true;
-			}
-			return false;
+			// The order moves on before the build, so a ship type that fails to build (its
+			// prefab missing, say) cannot hold up the rest of the order.
+			buildIndex = (buildIndex + 1) % buildOrder.Length;
+			return createShip(s);
 		}
 		return false;
 	}
