@@ -81,6 +81,9 @@ public class CameraDrag : MonoBehaviour
 			if (!dragging) {
 				dragging = true;
 				minimapDrag = Screen.height - mouse.y < minimapHeight;
+				if (minimapDrag) {
+					setX(mouse.x - Screen.width / 2);
+				}
 			} else if (mouse.x != lastMouseX) {
 				if (minimapDrag) {
 					// One minimap pixel is one world unit from the screen centre, as for a click.

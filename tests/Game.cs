@@ -17,6 +17,7 @@ public class Game : IDisposable
 		Engine.ErrorLog = null;
 		PlayerPrefs.Folder = PrefsFolder;
 		DemoMode.isDemoMode = true;
+		UnityEngine.Random.InitState(7);
 		Reload();
 	}
 

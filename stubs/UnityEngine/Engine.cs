@@ -211,6 +211,18 @@ namespace UnityEngine
 			Input.BeginFrame();
 			Network.Pump();
 			Triggers();
+			// As in Unity, every new script gets Start before any Update of the frame, also those made by a Start.
+			for (List<MonoBehaviour> fresh = Scripts(true).Where(m => !m.started).ToList(); fresh.Count > 0; fresh = Scripts(true).Where(m => !m.started).ToList())
+			{
+				foreach (MonoBehaviour mb in fresh)
+				{
+					if (!mb.started && !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy)
+					{
+						mb.started = true;
+						Send(mb, "Start");
+					}
+				}
+			}
 			foreach (MonoBehaviour mb in Scripts(true))
 			{
 				if (mb.destroyed || !mb.enabled || !mb.gameObject.activeInHierarchy)
