@@ -1,5 +1,5 @@
 // The engine's part, and no more: loads the first scene, runs frames, hands the player's input on and prints the screen.
-// Commands, one a line: click NAME[#n] | key NAME | mouse X Y | press X Y | rpress X Y | wait SECONDS | show
+// Commands, one a line: click NAME[#n] | key NAME | mouse X Y | press X Y | rpress X Y | drag X1 Y1 X2 Y2 | wait SECONDS | show
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -64,11 +64,25 @@ static class Program
 					}
 					Engine.Run(3 * Engine.FrameTime);
 					break;
+				case "drag":
+					if (xy.Length != 4)
+					{
+						Console.WriteLine("! drag X1 Y1 X2 Y2");
+						continue;
+					}
+					Input.MoveMouse(Number(xy[0]), Number(xy[1]));
+					Input.Mouse(0, true);
+					Engine.Run(3 * Engine.FrameTime);
+					Input.MoveMouse(Number(xy[2]), Number(xy[3]));
+					Engine.Run(3 * Engine.FrameTime);
+					Input.Mouse(0, false);
+					Engine.Run(3 * Engine.FrameTime);
+					break;
 				case "wait":
 					Engine.Run(Number(rest));
 					break;
 				default:
-					Console.WriteLine("! commands: click NAME[#n], key NAME, mouse X Y, press X Y, rpress X Y, wait SECONDS, show");
+					Console.WriteLine("! commands: click NAME[#n], key NAME, mouse X Y, press X Y, rpress X Y, drag X1 Y1 X2 Y2, wait SECONDS, show");
 					continue;
 			}
 			if (!Engine.QuitRequested)

@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// An unarmed scout of the first alliance scenario. It takes no targets and flies to moveTo,
-/// leaving the field once it gets there.
+/// An unarmed ship that only flies: the fleeing scout of the first alliance scenario. It takes no
+/// targets and heads for moveTo (its own mothership); once there it is home and leaves the field
+/// without counting as a loss. On the way it can still be shot down.
 /// </summary>
 public class DummyShipScript : ShipScript
 {
@@ -29,6 +30,9 @@ public class DummyShipScript : ShipScript
 		RotateToward(moveTo.position);
 		Accel();
 		if (Vector3.Distance(cachedTransform.position, moveTo.position) < arriveRange) {
+			// Home: it leaves its player first, so OnDestroy books no kill and no loss.
+			player.ships.Remove(shipId);
+			player = null;
 			Destroy(gameObject);
 		}
 	}

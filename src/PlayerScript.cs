@@ -1203,7 +1203,7 @@ public class PlayerScript : MonoBehaviour
 			if (Network.isServer || Network.isClient)
 				go = (GameObject)(Network.Instantiate(Resources.Load(GetFactionName(PlayerScript.skill.OffensiveSupport) + "OffensiveSupport"), minerSpawnPos(), this.transform.rotation, 0));
 			else
-				go = (GameObject)Instantiate(Resources.Load(GetFactionName(PlayerScript.skill.OffensiveSupport) + "OffensiveSupport"), minerSpawnPos(), this.transform.rotation);
+				go = (GameObject)Instantiate(Resources.Load(GetFactionName(PlayerScript.skill.OffensiveSupport) + "OffensiveSupport"), pos, this.transform.rotation);
 			
 			if (alliance || isCrazySkill(PlayerScript.skill.OffensiveSupport, 0))	//alliance
 			{

@@ -82,7 +82,7 @@ public abstract class ShipScript : MonoBehaviour
     private int numPartsDropped = 0;
     private int maxPartsDropped = 3;
     public bool lockInPlace = false;
-    private bool isDestroyer = false;
+    protected bool isDestroyer = false;
     private float pullerHoverRange = 10;
     private float pullerParkRange = 3;
     protected float followSpeed = 20;
