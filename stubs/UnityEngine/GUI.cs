@@ -275,30 +275,22 @@ namespace UnityEngine
 		/// <summary>The screen as text: one line a control (repeats folded), then the GUI texts that show.</summary>
 		public static string Dump()
 		{
-			StringBuilder sb = new StringBuilder();
-			string last = null;
-			int run = 0;
-			foreach (string line in Controls.Select(c => c.ToString()).Concat(new string[] { null }))
-			{
-				if (line == last)
-				{
-					run++;
-					continue;
-				}
-				if (last != null)
-				{
-					sb.Append("  ").Append(last).Append(run > 1 ? " x" + run : "").Append('\n');
-				}
-				last = line;
-				run = 1;
-			}
+			List<string> lines = Controls.Select(c => c.ToString()).ToList();
 			foreach (GameObject go in Engine.Objects.ToList())
 			{
 				GUIText t = go.GetComponent<GUIText>();
 				if (t != null && t.enabled && go.activeInHierarchy && !string.IsNullOrEmpty(t.text) && t.material.color.a > 0)
 				{
-					sb.Append("  text \"").Append(t.text.Replace("\n", " / ")).Append("\"\n");
+					lines.Add("text \"" + t.text.Replace("\n", " / ") + "\"");
 				}
+			}
+			StringBuilder sb = new StringBuilder();
+			for (int i = 0, run; i < lines.Count; i += run)
+			{
+				for (run = 1; i + run < lines.Count && lines[i + run] == lines[i]; run++)
+				{
+				}
+				sb.Append("  ").Append(lines[i]).Append(run > 1 ? " x" + run : "").Append('\n');
 			}
 			return sb.ToString();
 		}
