@@ -122,6 +122,8 @@ public class CampaignTests
 				case 4:
 					Assert.Contains("text \"Destroy the enemy mothership: 6:5", game.Screen);
 					Until(game, () => game.Screen.Contains("text \"Destroy the enemy mothership: 6:1"), 60, KeyCode.Alpha1, KeyCode.Alpha2);
+					Until(game, () => enemy.mothership == null, 300, KeyCode.Alpha1, KeyCode.Alpha2);
+					Assert.True(me.mothership != null && Time.timeSinceLevelLoad < 7 * 60);
 					break;
 				case 5:
 					Assert.True(Says(game, "Accumulate 20/60 energy."));
@@ -148,8 +150,10 @@ public class CampaignTests
 					Assert.Equal(4, enemy.turrets.Count);
 					Assert.True(Says(game, "Await further instructions..."));
 					Until(game, () => game.Shows("The enemy has deployed Lightning Turrets to defend their base! We'll need some extra firepower to overcome them..."), 60);
-					Until(game, () => Says(game, "Kill the enemy Frigate prototype."), 200, KeyCode.Alpha1, KeyCode.Alpha2, KeyCode.Alpha3);
+					Until(game, () => Says(game, "Kill the enemy Frigate prototype."), 200, KeyCode.Alpha1, KeyCode.Alpha3);
 					Assert.True(enemy.firstBattleship.isPrototype);
+					Until(game, () => Says(game, "Deploy a Starship."), 120, KeyCode.Alpha1, KeyCode.Alpha3);
+					Assert.True(me.hasKilledPrototype && game.Shows("starship"));
 					break;
 			}
 		}
