@@ -57,7 +57,7 @@ public class BotController
 	}
 
 	/// <summary>
-	/// The column of the tables above: Easy 0, Normal 1, Hard 2; no difficulty (-1) plays as Normal.
+	/// The index into the tables above: Easy 0, Normal 1, Hard 2; no difficulty (-1) plays as Normal.
 	/// </summary>
 	private int level() {
 		int difficulty = player.getDifficulty();

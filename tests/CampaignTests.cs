@@ -150,6 +150,7 @@ public class CampaignTests
 					Assert.Equal(4, enemy.turrets.Count);
 					Assert.True(Says(game, "Await further instructions..."));
 					Until(game, () => game.Shows("The enemy has deployed Lightning Turrets to defend their base! We'll need some extra firepower to overcome them..."), 60);
+					// Miners and Artillery, the extra firepower the update asks for against the turrets.
 					Until(game, () => Says(game, "Kill the enemy Frigate prototype."), 200, KeyCode.Alpha1, KeyCode.Alpha3);
 					Assert.True(enemy.firstBattleship.isPrototype);
 					Until(game, () => Says(game, "Deploy a Starship."), 120, KeyCode.Alpha1, KeyCode.Alpha3);
