@@ -16,7 +16,6 @@ namespace UnityEngine
 
 		/// <summary>Seconds of game time one frame steps before timeScale.</summary>
 		public static float FrameTime = 1f / 30f;
-		public static int FrameCount { get; private set; }
 		public static string CurrentScene { get; private set; }
 		/// <summary>Every scene asked for with Application.LoadLevel, in order.</summary>
 		public static readonly List<string> SceneRequests = new List<string>();
@@ -37,7 +36,6 @@ namespace UnityEngine
 			SceneRequests.Clear();
 			Errors.Clear();
 			QuitRequested = false;
-			FrameCount = 0;
 			Time.Reset();
 			Input.Reset();
 			GUI.Reset();
@@ -118,13 +116,13 @@ namespace UnityEngine
 			return found;
 		}
 
-		/// <summary>Calls a message on one script, with or without its parameter; returns whether the script has it.</summary>
-		internal static bool Send(Component target, string message, params object[] args)
+		/// <summary>Calls a message on one script, with or without its parameter, if it has it.</summary>
+		internal static void Send(Component target, string message, params object[] args)
 		{
 			MethodInfo m = FindMessage(target.GetType(), message);
 			if (m == null)
 			{
-				return false;
+				return;
 			}
 			object[] pass = m.GetParameters().Length == 0 ? null : new object[] { args.Length > 0 ? args[0] : null };
 			try
@@ -135,30 +133,6 @@ namespace UnityEngine
 			{
 				Report(e.InnerException);
 			}
-			return true;
-		}
-
-		/// <summary>Calls a method by name on a component (any access level, most derived, with its arguments).</summary>
-		internal static bool Invoke(Component target, string method, params object[] args)
-		{
-			for (Type t = target.GetType(); t != null; t = t.BaseType)
-			{
-				MethodInfo m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-					.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
-				if (m != null)
-				{
-					try
-					{
-						m.Invoke(target, args);
-					}
-					catch (TargetInvocationException e)
-					{
-						Report(e.InnerException);
-					}
-					return true;
-				}
-			}
-			return false;
 		}
 
 		static void Report(Exception e)
@@ -206,7 +180,6 @@ namespace UnityEngine
 		/// <summary>Runs one frame: triggers, Start and Update, OnGUI, destruction, then a scene load that was asked for.</summary>
 		public static void Step()
 		{
-			FrameCount++;
 			Time.Advance(FrameTime);
 			Input.BeginFrame();
 			Network.Pump();
@@ -214,27 +187,15 @@ namespace UnityEngine
 			// As in Unity, every new script gets Start before any Update of the frame, also those made by a Start.
 			for (List<MonoBehaviour> fresh = Scripts(true).Where(m => !m.started).ToList(); fresh.Count > 0; fresh = Scripts(true).Where(m => !m.started).ToList())
 			{
-				foreach (MonoBehaviour mb in fresh)
-				{
-					if (!mb.started && !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy)
-					{
-						mb.started = true;
-						Send(mb, "Start");
-					}
-				}
-			}
-			foreach (MonoBehaviour mb in Scripts(true))
-			{
-				if (mb.destroyed || !mb.enabled || !mb.gameObject.activeInHierarchy)
-				{
-					continue;
-				}
-				if (!mb.started)
+				foreach (MonoBehaviour mb in fresh.Where(m => !m.destroyed))
 				{
 					mb.started = true;
 					Send(mb, "Start");
 				}
-				if (!mb.destroyed && mb.enabled)
+			}
+			foreach (MonoBehaviour mb in Scripts(true))
+			{
+				if (mb.started && !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy)
 				{
 					Send(mb, "Update");
 				}
@@ -450,7 +411,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && (f.Attributes & FieldAttributes.NotSerialized) == 0 && !f.IsInitOnly && Serializable(f.FieldType))
+					if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly && Serializable(f.FieldType))
 					{
 						yield return f;
 					}

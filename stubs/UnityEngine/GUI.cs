@@ -51,8 +51,8 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		static readonly bool[] held = new bool[3], down = new bool[3], up = new bool[3];
-		static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
+		static readonly bool[] held = new bool[3], down = new bool[3];
+		static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>();
 		static readonly Queue<Event> queued = new Queue<Event>();
 
 		public static Vector3 mousePosition { get; private set; }
@@ -61,10 +61,7 @@ namespace UnityEngine
 		{
 			Array.Clear(held, 0, 3);
 			Array.Clear(down, 0, 3);
-			Array.Clear(up, 0, 3);
 			keysHeld.Clear();
-			keysDown.Clear();
-			keysUp.Clear();
 			queued.Clear();
 			mousePosition = Vector3.zero;
 			Event.current = new Event();
@@ -72,10 +69,7 @@ namespace UnityEngine
 
 		public static bool GetMouseButton(int button) { return held[button]; }
 		public static bool GetMouseButtonDown(int button) { return down[button]; }
-		public static bool GetMouseButtonUp(int button) { return up[button]; }
 		public static bool GetKey(KeyCode key) { return keysHeld.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
 
 		/// <summary>Moves the mouse to a screen point (y counts up from the bottom).</summary>
 		public static void MoveMouse(float x, float y)
@@ -95,11 +89,6 @@ namespace UnityEngine
 			queued.Enqueue(new Event { type = press ? EventType.KeyDown : EventType.KeyUp, keyCode = key });
 		}
 
-		public static bool Pending
-		{
-			get { return queued.Count > 0; }
-		}
-
 		internal static void BeginFrame()
 		{
 			Event e = queued.Count > 0 ? queued.Dequeue() : new Event();
@@ -111,17 +100,14 @@ namespace UnityEngine
 			else if (e.type == EventType.MouseUp)
 			{
 				held[e.button] = false;
-				up[e.button] = true;
 			}
 			else if (e.type == EventType.KeyDown)
 			{
 				keysHeld.Add(e.keyCode);
-				keysDown.Add(e.keyCode);
 			}
 			else if (e.type == EventType.KeyUp)
 			{
 				keysHeld.Remove(e.keyCode);
-				keysUp.Add(e.keyCode);
 			}
 			Event.current = e;
 		}
@@ -129,9 +115,6 @@ namespace UnityEngine
 		internal static void EndFrame()
 		{
 			Array.Clear(down, 0, 3);
-			Array.Clear(up, 0, 3);
-			keysDown.Clear();
-			keysUp.Clear();
 			Event.current = new Event();
 		}
 	}

@@ -73,11 +73,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void Normalize()
-		{
-			this = normalized;
-		}
-
 		public static float Distance(Vector3 a, Vector3 b)
 		{
 			return (a - b).magnitude;
@@ -97,11 +92,6 @@ namespace UnityEngine
 		public static Vector3 Cross(Vector3 a, Vector3 b)
 		{
 			return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-		}
-
-		public static Vector3 Scale(Vector3 a, Vector3 b)
-		{
-			return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 		}
 
 		public static Vector3 operator +(Vector3 a, Vector3 b)
@@ -482,18 +472,10 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static int currentSeed = Environment.TickCount;
-		static System.Random rng = new System.Random(currentSeed);
-
-		public static int seed
-		{
-			get { return currentSeed; }
-			set { InitState(value); }
-		}
+		static System.Random rng = new System.Random();
 
 		public static void InitState(int seed)
 		{
-			currentSeed = seed;
 			rng = new System.Random(seed);
 		}
 

@@ -88,48 +88,15 @@ namespace UnityEngine
 		public bool useNat;
 	}
 
-	/// <summary>The state sent by OnSerializeNetworkView: writing appends values, reading takes them in order.</summary>
+	/// <summary>The state OnSerializeNetworkView sends: with no peer, nothing is sent or received.</summary>
 	public class BitStream
 	{
-		private readonly List<object> values;
-		private int next;
-
-		internal BitStream(bool writing) : this(writing, new List<object>())
-		{
-		}
-
-		private BitStream(bool writing, List<object> values)
-		{
-			isWriting = writing;
-			this.values = values;
-		}
-
-		/// <summary>A reading stream over the values written so far.</summary>
-		internal BitStream ToReader()
-		{
-			return new BitStream(false, values);
-		}
-
 		public bool isWriting { get; private set; }
-		public bool isReading { get { return !isWriting; } }
 
-		public void Serialize(ref bool value) { Pass(ref value); }
-		public void Serialize(ref int value) { Pass(ref value); }
-		public void Serialize(ref float value) { Pass(ref value); }
-		public void Serialize(ref Vector3 value) { Pass(ref value); }
-		public void Serialize(ref Quaternion value) { Pass(ref value); }
-
-		private void Pass<T>(ref T value)
-		{
-			if (isWriting)
-			{
-				values.Add(value);
-			}
-			else if (next < values.Count)
-			{
-				value = (T)values[next++];
-			}
-		}
+		public void Serialize(ref bool value) { }
+		public void Serialize(ref int value) { }
+		public void Serialize(ref Vector3 value) { }
+		public void Serialize(ref Quaternion value) { }
 	}
 
 	public class NetworkView : Behaviour
@@ -139,17 +106,9 @@ namespace UnityEngine
 		/// <summary>Everything is local, so this peer owns every view.</summary>
 		public bool isMine { get { return true; } }
 
-		/// <summary>Others reach no one; All, and Server on the server, call the method on this object's scripts.</summary>
+		/// <summary>The game sends every RPC to Others, and there are no others: it reaches no one.</summary>
 		public void RPC(string name, RPCMode mode, params object[] args)
 		{
-			if (mode == RPCMode.Others || mode == RPCMode.OthersBuffered || (mode == RPCMode.Server && !Network.isServer))
-			{
-				return;
-			}
-			foreach (MonoBehaviour script in GetComponents<MonoBehaviour>())
-			{
-				Engine.Invoke(script, name, args);
-			}
 		}
 	}
 

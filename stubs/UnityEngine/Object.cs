@@ -118,10 +118,6 @@ namespace UnityEngine
 		{
 		}
 
-		public GameObject() : this("New Game Object", true)
-		{
-		}
-
 		public Transform transform
 		{
 			get { return (Transform)components[0]; }
@@ -218,7 +214,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return gameObject.transform; } }
-		public string tag { get { return gameObject.tag; } }
 		public Collider collider { get { return gameObject.collider; } }
 		public Renderer renderer { get { return gameObject.renderer; } }
 		public Light light { get { return gameObject.light; } }
@@ -239,11 +234,6 @@ namespace UnityEngine
 		public Component GetComponent(string type)
 		{
 			return gameObject.GetComponent(type);
-		}
-
-		public T[] GetComponents<T>() where T : Component
-		{
-			return gameObject.components.OfType<T>().Where(c => !c.destroyed).ToArray();
 		}
 	}
 
@@ -340,16 +330,6 @@ namespace UnityEngine
 				return new Vector3(s.x * localScale.x, s.y * localScale.y, s.z * localScale.z);
 			}
 		}
-
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
-
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{

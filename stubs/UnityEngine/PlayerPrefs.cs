@@ -14,14 +14,14 @@ namespace UnityEngine
 			public Dictionary<string, string> Strings { get; set; } = new Dictionary<string, string>();
 		}
 
-		static readonly object gate = new object();
 		static string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".spacegame-prefs");
 		static Store store;
 
+		/// <summary>The folder of prefs.json; setting it makes the next call read that folder's file.</summary>
 		public static string Folder
 		{
-			get { lock (gate) { return folder; } }
-			set { lock (gate) { folder = value; store = null; } }
+			get { return folder; }
+			set { folder = value; store = null; }
 		}
 
 		static string FilePath
@@ -33,111 +33,44 @@ namespace UnityEngine
 		{
 			if (store == null)
 			{
-				store = new Store();
-				if (File.Exists(FilePath))
-				{
-					try
-					{
-						Store read = JsonSerializer.Deserialize<Store>(File.ReadAllText(FilePath));
-						if (read != null)
-						{
-							store.Ints = read.Ints ?? new Dictionary<string, int>();
-							store.Strings = read.Strings ?? new Dictionary<string, string>();
-						}
-					}
-					catch (JsonException)
-					{
-					}
-				}
+				store = File.Exists(FilePath) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(FilePath)) : new Store();
 			}
 			return store;
 		}
 
 		public static bool HasKey(string key)
 		{
-			lock (gate)
-			{
-				Store s = Loaded();
-				return s.Ints.ContainsKey(key) || s.Strings.ContainsKey(key);
-			}
+			return Loaded().Ints.ContainsKey(key) || Loaded().Strings.ContainsKey(key);
 		}
 
 		public static int GetInt(string key)
 		{
-			return GetInt(key, 0);
-		}
-
-		public static int GetInt(string key, int defaultValue)
-		{
-			lock (gate)
-			{
-				int value;
-				return Loaded().Ints.TryGetValue(key, out value) ? value : defaultValue;
-			}
+			int value;
+			return Loaded().Ints.TryGetValue(key, out value) ? value : 0;
 		}
 
 		public static string GetString(string key)
 		{
-			return GetString(key, "");
-		}
-
-		public static string GetString(string key, string defaultValue)
-		{
-			lock (gate)
-			{
-				string value;
-				return Loaded().Strings.TryGetValue(key, out value) ? value : defaultValue;
-			}
+			string value;
+			return Loaded().Strings.TryGetValue(key, out value) ? value : "";
 		}
 
 		public static void SetInt(string key, int value)
 		{
-			lock (gate)
-			{
-				Store s = Loaded();
-				s.Strings.Remove(key);
-				s.Ints[key] = value;
-			}
+			Loaded().Strings.Remove(key);
+			Loaded().Ints[key] = value;
 		}
 
 		public static void SetString(string key, string value)
 		{
-			lock (gate)
-			{
-				Store s = Loaded();
-				s.Ints.Remove(key);
-				s.Strings[key] = value ?? "";
-			}
-		}
-
-		public static void DeleteKey(string key)
-		{
-			lock (gate)
-			{
-				Store s = Loaded();
-				s.Ints.Remove(key);
-				s.Strings.Remove(key);
-			}
-		}
-
-		public static void DeleteAll()
-		{
-			lock (gate)
-			{
-				Store s = Loaded();
-				s.Ints.Clear();
-				s.Strings.Clear();
-			}
+			Loaded().Ints.Remove(key);
+			Loaded().Strings[key] = value;
 		}
 
 		public static void Save()
 		{
-			lock (gate)
-			{
-				Store s = Loaded();
-				Directory.CreateDirectory(folder);
-				File.WriteAllText(FilePath, JsonSerializer.Serialize(s, new JsonSerializerOptions { WriteIndented = true }));
-			}
+			Directory.CreateDirectory(folder);
+			File.WriteAllText(FilePath, JsonSerializer.Serialize(Loaded(), new JsonSerializerOptions { WriteIndented = true }));
 		}
 	}
 }

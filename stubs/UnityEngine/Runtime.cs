@@ -86,11 +86,6 @@ namespace UnityEngine
 			get { return false; }
 		}
 
-		public static string loadedLevelName
-		{
-			get { return Engine.CurrentScene; }
-		}
-
 		public static void LoadLevel(string name)
 		{
 			Engine.RequestScene(name);
