@@ -13,9 +13,9 @@ public class CameraDrag : MonoBehaviour
 	public float keySpeed = 60f; //world units per second for the A and D keys
 	public float followSpeed = 4f;
 	/// <summary>
-	/// Drags starting this many pixels from the top of the screen are on the minimap.
+	/// The HUD skin: its Minimap style sizes the minimap, drawn centred 10 px from the top (MainScript.OnGUI).
 	/// </summary>
-	public float minimapHeight = 120f;
+	public GUISkin skin;
 
 	private bool fixated;
 	private ShipScript fixatedShip;
@@ -80,13 +80,12 @@ public class CameraDrag : MonoBehaviour
 		if (Input.GetMouseButton(0)) {
 			if (!dragging) {
 				dragging = true;
-				minimapDrag = Screen.height - mouse.y < minimapHeight;
-				if (minimapDrag) {
-					setX(mouse.x - Screen.width / 2);
-				}
+				// A press on the minimap is MainScript's; a drag that starts on it is ours.
+				GUIStyle minimap = skin.GetStyle("Minimap");
+				minimapDrag = Screen.height - mouse.y < minimap.fixedHeight + 10 && Mathf.Abs(mouse.x - Screen.width / 2) < minimap.fixedWidth / 2;
 			} else if (mouse.x != lastMouseX) {
 				if (minimapDrag) {
-					// One minimap pixel is one world unit from the screen centre, as for a click.
+					// One minimap pixel is one world unit from the screen centre, as for MainScript's click.
 					setX(mouse.x - Screen.width / 2);
 				} else {
 					// Grab the world: moving the mouse right moves the camera left.

@@ -244,11 +244,15 @@ public class SkirmishTests
 			x = camera.position.x;
 			game.Key(KeyCode.D);
 			Assert.True(camera.position.x > x);
-			Input.MoveMouse(640 + 500, 800 - 40);
+			Input.MoveMouse(640 + 200, 800 - 40);
 			Input.Mouse(0, true);
-			Input.Mouse(0, false);
-			game.Wait(0.2f);
+			game.Wait(0.1f);
 			Assert.Equal(150, camera.position.x, 0);
+			Input.MoveMouse(640 - 100, 800 - 40);
+			game.Wait(0.1f);
+			Input.Mouse(0, false);
+			game.Wait(0.1f);
+			Assert.Equal(-100, camera.position.x, 0);
 		}
 	}
 

@@ -1,11 +1,12 @@
-// Part of a plain stand-in for the Unity engine (not the engine): reads the scenes, prefabs and project settings in Assets/ (JSON).
+// Part of a plain stand-in for the Unity engine (not the engine): reads the scenes, prefabs, skins and project settings in Assets/ (JSON).
 //
 // Assets/Resources/<path>.json is a prefab (one object) or a texture ({"texture": [w, h]}); Assets/Scenes/<name>.json is a scene
 // (a list of root objects, or {"base": "<scene>", "objects": [...]}); Assets/ProjectSettings.json names the first scene, the tags and
-// the layer pairs that touch. An object has name, tag, layer, active, position, rotation (Euler), scale, components (class name to
-// field values) and children; "prefab" (on any object) or "base" (on a prefab) starts it from another prefab, merged key by key
-// (children by name). A field of type GameObject or of a component class names an object of the same file ("Parent/Child");
-// a field of an art type names a blank placeholder.
+// the layer pairs that touch; Assets/Skins.json gives, skin by skin, the fixed [width, height] of the styles whose size the code reads.
+// An object has name, tag, layer, active, position, rotation (Euler), scale, components (class name to field values) and children;
+// "prefab" (on any object) or "base" (on a prefab) starts it from another prefab, merged key by key (children by name). A field of
+// type GameObject or of a component class names an object of the same file ("Parent/Child"); a field of an art type names a blank
+// placeholder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -35,6 +36,7 @@ namespace UnityEngine
 		static Dictionary<string, string> index;
 		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 		static JsonObject settings;
+		static JsonObject skins;
 		static HashSet<(int, int)> touchingLayers;
 
 		/// <summary>The Assets folder; by default the one copied next to the program.</summary>
@@ -49,6 +51,7 @@ namespace UnityEngine
 			index = null;
 			loaded.Clear();
 			settings = null;
+			skins = null;
 			touchingLayers = null;
 		}
 
@@ -82,6 +85,17 @@ namespace UnityEngine
 				}
 			}
 			return touchingLayers.Contains((a, b));
+		}
+
+		/// <summary>The fixed size of a skin's style, as Assets/Skins.json gives it; a style it does not list has none.</summary>
+		internal static Vector2 StyleSize(string skin, string style)
+		{
+			if (skins == null)
+			{
+				skins = (JsonObject)Read(Path.Combine(Folder, "Skins.json"));
+			}
+			JsonNode size = skins[skin ?? ""]?[style];
+			return size == null ? new Vector2(0, 0) : new Vector2((float)size[0], (float)size[1]);
 		}
 
 		static string ResourceFile(string path)

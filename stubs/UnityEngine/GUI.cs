@@ -131,11 +131,13 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>A skin is known by its name: its art is blank, and its styles' fixed sizes are in Assets/Skins.json.</summary>
 	public class GUISkin : Object
 	{
 		public GUIStyle GetStyle(string styleName)
 		{
-			return new GUIStyle { name = styleName };
+			Vector2 size = Assets.StyleSize(name, styleName);
+			return new GUIStyle { name = styleName, fixedWidth = size.x, fixedHeight = size.y };
 		}
 	}
 
