@@ -73,6 +73,24 @@ public class MultiplayerTests
 		}
 	}
 
+	[NameFact(true)]
+	public void AMasterServerAtAnotherMachineIsOfflineAndRetryProbesAgain()
+	{
+		using (Game game = Open())
+		{
+			// As if the name pointed at a documentation address, which no interface here has (nothing is sent to it).
+			typeof(TestMenuScript).GetField("ipAddress", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+				.SetValue(game.Find<TestMenuScript>("Main Camera"), "203.0.113.1");
+			MasterServer.ipAddress = "203.0.113.1";
+			game.Wait(4);
+			Assert.Equal("Match making offline.", Status());
+			game.Click("RETRY");
+			Assert.Equal("Establishing connection...", Status());
+			Assert.Contains("Could not connect to master server", Game.Printed(() => game.Wait(1)));
+			Assert.Equal("Match making offline.", Status());
+		}
+	}
+
 	[Fact]
 	public void ChoosingAFactionMarksIt()
 	{

@@ -3,6 +3,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.NetworkInformation;
 
 namespace UnityEngine
 {
@@ -252,7 +254,8 @@ namespace UnityEngine
 
 		public static string ipAddress { get; set; } = string.Empty;
 
-		/// <summary>Reaching the master server needs its name to resolve.</summary>
+		/// <summary>The master server runs on this machine: it is reached only at an address of this machine
+		/// (loopback or an address of a local interface). Nothing is sent anywhere.</summary>
 		private static bool Reachable()
 		{
 			if (string.IsNullOrWhiteSpace(ipAddress))
@@ -261,7 +264,8 @@ namespace UnityEngine
 			}
 			try
 			{
-				return System.Net.Dns.GetHostAddresses(ipAddress).Length > 0;
+				var local = NetworkInterface.GetAllNetworkInterfaces().SelectMany(n => n.GetIPProperties().UnicastAddresses).Select(u => u.Address);
+				return Dns.GetHostAddresses(ipAddress).Any(a => IPAddress.IsLoopback(a) || local.Contains(a));
 			}
 			catch (Exception)
 			{
