@@ -182,7 +182,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void SettingsApplyKeepsAndCancelRestores()
+	public void SettingsApplyKeepsAndCancelRestoresAndTheScreenModeOutlivesARestart()
 	{
 		using (Game game = new Game().Boot())
 		{
@@ -200,6 +200,12 @@ public class MenuTests
 			game.Click("CANCEL");
 			Assert.Equal(0.6f, game.Find<SFXScript>("SFX").sfxVolume, 3);
 			Assert.Equal(6, PlayerPrefs.GetInt("VolumeSFX"));
+			Engine.Reset();
+			game.Boot();
+			game.Click("Settings");
+			game.Wait(1);
+			Assert.Contains(GUI.Controls, c => c.Text == "1366 x 768" && c.Style == "BarTitle");
+			Assert.Contains(GUI.Controls, c => c.Text == "ON" && c.Style == "ButtonActive");
 		}
 	}
 

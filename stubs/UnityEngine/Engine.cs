@@ -47,6 +47,7 @@ namespace UnityEngine
 		/// <summary>Loads the first scene named in the project settings.</summary>
 		public static void Boot()
 		{
+			Screen.Load();
 			LoadScene(Assets.FirstScene);
 		}
 

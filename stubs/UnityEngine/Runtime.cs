@@ -1,5 +1,7 @@
 // Part of a plain stand-in for the Unity engine (not the engine): time, screen, application and log.
 using System;
+using System.IO;
+using System.Text.Json.Nodes;
 
 namespace UnityEngine
 {
@@ -43,11 +45,19 @@ namespace UnityEngine
 		public int refreshRate;
 	}
 
+	/// <summary>The player keeps its screen mode from one run to the next: in screen.json beside the prefs, read at Boot.</summary>
 	public static class Screen
 	{
+		static bool full;
+
 		public static int width { get; private set; } = 1280;
 		public static int height { get; private set; } = 800;
-		public static bool fullScreen;
+
+		public static bool fullScreen
+		{
+			get { return full; }
+			set { full = value; Keep(); }
+		}
 
 		public static Resolution[] resolutions
 		{
@@ -64,18 +74,42 @@ namespace UnityEngine
 			}
 		}
 
+		static string KeptFile
+		{
+			get { return Path.Combine(PlayerPrefs.Folder, "screen.json"); }
+		}
+
 		internal static void Reset()
 		{
 			width = 1280;
 			height = 800;
-			fullScreen = false;
+			full = false;
+		}
+
+		/// <summary>Starts from the screen mode the last run set, if any.</summary>
+		internal static void Load()
+		{
+			if (File.Exists(KeptFile))
+			{
+				JsonNode kept = JsonNode.Parse(File.ReadAllText(KeptFile));
+				width = (int)kept["width"];
+				height = (int)kept["height"];
+				full = (bool)kept["fullScreen"];
+			}
+		}
+
+		static void Keep()
+		{
+			Directory.CreateDirectory(PlayerPrefs.Folder);
+			File.WriteAllText(KeptFile, new JsonObject { ["width"] = width, ["height"] = height, ["fullScreen"] = full }.ToJsonString());
 		}
 
 		public static void SetResolution(int width, int height, bool fullscreen)
 		{
 			Screen.width = width;
 			Screen.height = height;
-			fullScreen = fullscreen;
+			full = fullscreen;
+			Keep();
 		}
 	}
 
