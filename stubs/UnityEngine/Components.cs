@@ -7,7 +7,6 @@ namespace UnityEngine
 	{
 		[SerializeField] bool m_Enabled = true;
 		public bool isTrigger;
-		public Vector3 center;
 
 		public bool enabled
 		{
@@ -17,7 +16,7 @@ namespace UnityEngine
 
 		internal Vector3 WorldCenter
 		{
-			get { return transform.TransformPoint(center); }
+			get { return transform.position; }
 		}
 
 		internal virtual Vector3 HalfExtents
@@ -219,7 +218,6 @@ namespace UnityEngine
 	{
 		public bool useWorldSpace = true;
 		[NonSerialized] public Vector3[] positions = new Vector3[2];
-		[NonSerialized] public Color startColor = Color.white, endColor = Color.white;
 
 		public void SetPosition(int index, Vector3 position)
 		{
@@ -230,10 +228,9 @@ namespace UnityEngine
 			positions[index] = position;
 		}
 
+		/// <summary>The line is drawn nowhere, and nothing reads its colours back.</summary>
 		public void SetColors(Color start, Color end)
 		{
-			startColor = start;
-			endColor = end;
 		}
 	}
 

@@ -82,12 +82,8 @@ namespace UnityEngine
 	{
 		public string gameType;
 		public string gameName;
-		public string comment;
 		public int connectedPlayers;
 		public int playerLimit;
-		public string[] ip;
-		public int port;
-		public bool useNat;
 	}
 
 	/// <summary>The state OnSerializeNetworkView sends: with no peer, nothing is sent or received.</summary>
@@ -129,7 +125,6 @@ namespace UnityEngine
 		private static readonly List<(string message, object[] args)> later = new List<(string, object[])>();
 		internal static int connections;
 		internal static int listenPort;
-		internal static bool useNat;
 
 		public static bool isServer { get { return server; } }
 		public static bool isClient { get { return client; } }
@@ -144,7 +139,6 @@ namespace UnityEngine
 			server = true;
 			Network.connections = connections;
 			Network.listenPort = listenPort;
-			Network.useNat = useNat;
 			return NetworkConnectionError.NoError;
 		}
 
@@ -240,7 +234,6 @@ namespace UnityEngine
 			server = client = disconnecting = pumped = false;
 			later.Clear();
 			connections = listenPort = 0;
-			useNat = false;
 			natFacilitatorIP = string.Empty;
 			MasterServer.Reset();
 		}
@@ -290,12 +283,8 @@ namespace UnityEngine
 			{
 				gameType = gameTypeName,
 				gameName = gameName,
-				comment = comment,
 				connectedPlayers = 1,
-				playerLimit = Network.connections + 1,
-				ip = new[] { "127.0.0.1" },
-				port = Network.listenPort,
-				useNat = Network.useNat
+				playerLimit = Network.connections + 1
 			};
 			hosts.Add(mine);
 			Network.Send("OnMasterServerEvent", MasterServerEvent.RegistrationSucceeded);

@@ -149,11 +149,6 @@ namespace UnityEngine
 			return c;
 		}
 
-		public T AddComponent<T>() where T : Component
-		{
-			return (T)AddComponent(typeof(T));
-		}
-
 		public Component GetComponent(Type type)
 		{
 			foreach (Component c in components)

@@ -42,7 +42,6 @@ namespace UnityEngine
 	{
 		public int width;
 		public int height;
-		public int refreshRate;
 	}
 
 	/// <summary>The player keeps its screen mode from one run to the next: in screen.json beside the prefs, read at Boot.</summary>
@@ -64,12 +63,12 @@ namespace UnityEngine
 			get
 			{
 				return new Resolution[] {
-					new Resolution { width = 800, height = 600, refreshRate = 60 },
-					new Resolution { width = 1024, height = 768, refreshRate = 60 },
-					new Resolution { width = 1280, height = 720, refreshRate = 60 },
-					new Resolution { width = 1280, height = 800, refreshRate = 60 },
-					new Resolution { width = 1366, height = 768, refreshRate = 60 },
-					new Resolution { width = 1920, height = 1080, refreshRate = 60 }
+					new Resolution { width = 800, height = 600 },
+					new Resolution { width = 1024, height = 768 },
+					new Resolution { width = 1280, height = 720 },
+					new Resolution { width = 1280, height = 800 },
+					new Resolution { width = 1366, height = 768 },
+					new Resolution { width = 1920, height = 1080 }
 				};
 			}
 		}
