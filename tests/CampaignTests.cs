@@ -110,6 +110,8 @@ public class CampaignTests
 					Until(game, () => Says(game, "Grab an enemy unit with a tractor ship"), 120, KeyCode.Alpha4, KeyCode.Alpha2);
 					Assert.True(game.Shows("tractor"));
 					Until(game, () => Says(game, "Destroy the enemy mothership!"), 90, KeyCode.Alpha5);
+					// The towed ship is brought home, where the mothership finishes it off.
+					Until(game, () => enemy.ships.Values.Any(s => s.isBeingPulled && me.mothership.target == s && s.currentHealth < s.maxHealth), 60);
 					break;
 				case 3:
 					Assert.True(Says(game, "Await further instructions..."));
