@@ -1,28 +1,17 @@
 using UnityEngine;
 
 /// <summary>
-/// The computer opponent. Every half second it builds miners up to its difficulty's share of the
-/// limit, then works through a fixed build order of the ships it owns. It saves metal for a whole
-/// wave of ships before building the first of them, so its ships set off together with pauses
-/// between waves. Spare metal goes into researching new ship plans and upgrading the ships it has.
-/// It casts no abilities. Difficulty sets its build cooldowns (through getCooldownFactor), its
-/// miners and its waves: Easy builds slowest, mines least and sends the biggest waves, after a
-/// first few single ships; Normal and Hard build every ship as soon as they can pay for it.
+/// The computer opponent. Every half second it builds miners up to the limit, then works through a
+/// fixed build order of the ships it owns, waiting until it can pay for the next one. Spare metal
+/// goes into researching new ship plans and upgrading the ships it has. It casts no abilities.
+/// Difficulty only changes its build cooldowns, through getCooldownFactor.
 /// </summary>
 public class BotController
 {
-	// Per difficulty (Easy, Normal, Hard): the factor on its build cooldowns, the share of the
-	// miner limit it builds, and the most ships it saves up for before sending them.
-	private static readonly float[] cooldownFactors = { 3f, 1f, 0.75f };
-	private static readonly float[] minerShares = { 0.6f, 1f, 1f };
-	private static readonly int[] waveSizes = { 4, 1, 1 };
-
 	private PlayerScript player;
 	private float nextThink;
 	private float thinkDelay = 0.5f;
 	private int buildIndex;
-	private int waveLeft;
-	private int waves;
 	private bool upgradeHull;
 
 	/// <summary>
@@ -57,19 +46,13 @@ public class BotController
 	}
 
 	/// <summary>
-	/// The index into the tables above: Easy 0, Normal 1, Hard 2; no difficulty (-1) plays as Normal.
-	/// </summary>
-	private int level() {
-		int difficulty = player.getDifficulty();
-		if (difficulty < 0 || difficulty > 2) return 1;
-		return difficulty;
-	}
-
-	/// <summary>
 	/// Multiplies the bot's build cooldowns: slower on easy, faster on hard.
 	/// </summary>
 	public float getCooldownFactor() {
-		return cooldownFactors[level()];
+		int difficulty = player.getDifficulty();
+		if (difficulty == (int)AIScript.difficulty.Easy) return 4f;
+		if (difficulty == (int)AIScript.difficulty.Hard) return 0.75f;
+		return 1f;
 	}
 
 	public void controlBot() {
@@ -80,8 +63,7 @@ public class BotController
 		// Miners come first. While the miner cooldown runs, ships may be bought only with metal
 		// beyond the price of the next miner.
 		float reserve = 0;
-		int miners = Mathf.RoundToInt(player.minerLimit * minerShares[level()]);
-		if (player.OwnsSkill(PlayerScript.skill.Miner) && player.minerCount < miners) {
+		if (player.OwnsSkill(PlayerScript.skill.Miner) && player.minerCount < player.minerLimit) {
 			if (!player.OnCooldown(PlayerScript.skill.Miner)) {
 				player.CreateMiner();
 				return;
@@ -93,45 +75,15 @@ public class BotController
 
 		if (!player.disableResearch) {
 			if (research()) return;
-			// Upgrades only spend what the next wave of more than one ship leaves over.
-			if (waveSize() == 1 || waveLeft > 0 || player.metal - reserve >= waveCost()) upgrade();
+			upgrade();
 		}
 	}
 
 	/// <summary>
-	/// The first two waves are single ships, and every second wave after them is one ship bigger,
-	/// up to the difficulty's wave size.
-	/// </summary>
-	private int waveSize() {
-		return System.Math.Min(1 + waves / 2, waveSizes[level()]);
-	}
-
-	/// <summary>
-	/// The metal the next wave needs: the prices of the next ships of the build order it owns.
-	/// </summary>
-	private float waveCost() {
-		float cost = 0;
-		int found = 0;
-		for (int i = 0; i < buildOrder.Length && found < waveSize(); i++) {
-			PlayerScript.skill s = buildOrder[(buildIndex + i) % buildOrder.Length];
-			if (!player.OwnsSkill(s)) continue;
-			cost += player.GetPrice(s);
-			found++;
-		}
-		return cost;
-	}
-
-	/// <summary>
-	/// Builds the next ship of the build order, skipping types it does not own. Between waves it
-	/// saves until it can pay for the whole next wave. If the next ship cannot be paid for yet, it
-	/// waits for it rather than buying something cheaper.
+	/// Builds the next ship of the build order, skipping types it does not own. If the next ship
+	/// cannot be paid for yet, it waits for it rather than buying something cheaper.
 	/// </summary>
 	private bool buildShip(float reserve) {
-		if (waveLeft <= 0) {
-			if (player.metal - reserve < waveCost()) return false;
-			waveLeft = waveSize();
-			waves++;
-		}
 		for (int i = 0; i < buildOrder.Length; i++) {
 			PlayerScript.skill s = buildOrder[buildIndex];
 			if (!player.OwnsSkill(s)) {
@@ -144,7 +96,6 @@ public class BotController
 			// The order moves on before the build, so a ship type that fails to build (its
 			// prefab missing, say) cannot hold up the rest of the order.
 			buildIndex = (buildIndex + 1) % buildOrder.Length;
-			waveLeft--;
 			return createShip(s);
 		}
 		return false;

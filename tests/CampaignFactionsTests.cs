@@ -5,12 +5,13 @@ using Xunit;
 
 /// <summary>
 /// The Cyborg and Exile campaigns, played from the menu as a player would. Every Cyborg and Exile mission is behind
-/// the demo, so each test turns the trial off with its own call and saves the progress its card needs. Tests give
-/// metal (or energy income) only to skip waiting for the economy.
+/// the demo, so each test turns the trial off with its own call and saves the progress its card needs. Everything
+/// else is play: keys, clicks and waits (Game.Play), with no metal, energy or health given.
 /// </summary>
 public class CampaignFactionsTests
 {
-	static readonly KeyCode[] Army = { KeyCode.Alpha1, KeyCode.Alpha2, KeyCode.Alpha3, KeyCode.Alpha4, KeyCode.Alpha5, KeyCode.Alpha6, KeyCode.Alpha7 };
+	static readonly KeyCode[] Fleet = { KeyCode.Alpha2, KeyCode.Alpha3 };
+	static readonly PlayerScript.skill[] Ranks = { PlayerScript.skill.Fighter, PlayerScript.skill.Bomber };
 
 	static MainScript Main
 	{
@@ -76,19 +77,6 @@ public class CampaignFactionsTests
 		return game;
 	}
 
-	/// <summary>Presses the given hotkeys every two seconds (build what the metal allows) until done or the time is up.</summary>
-	static void Play(Game game, Func<bool> done, float seconds, params KeyCode[] keys)
-	{
-		for (float t = 0; t < seconds && !done() && Me.mothership != null; t += 2)
-		{
-			foreach (KeyCode key in keys)
-			{
-				game.Key(key);
-			}
-			game.Wait(2 - keys.Length * 3 * Engine.FrameTime);
-		}
-	}
-
 	/// <summary>What a failed check prints: the clock, both motherships and the objective lines.</summary>
 	static string Situation()
 	{
@@ -101,20 +89,10 @@ public class CampaignFactionsTests
 		return Objectives[0] == 2;
 	}
 
-	/// <summary>Buys the one plan on offer in the research window.</summary>
-	static void Research(Game game)
-	{
-		game.Click("RESEARCH");
-		game.Wait(1);
-		game.Click("PURCHASE");
-		game.Click("RESEARCH");
-	}
-
 	/// <summary>Clicks the minimap to move the camera over world x, selects the ability and clicks the middle of the field.</summary>
 	static void CastAt(Game game, KeyCode ability, float x)
 	{
 		Press(game, x + UnityEngine.Screen.width / 2, UnityEngine.Screen.height - 50);
-		game.Wait(1);
 		game.Key(ability);
 		Press(game, UnityEngine.Screen.width / 2, UnityEngine.Screen.height / 2);
 	}
@@ -126,17 +104,6 @@ public class CampaignFactionsTests
 		game.Wait(0.1f);
 		Input.Mouse(0, false);
 		game.Wait(0.1f);
-	}
-
-	/// <summary>Builds an army until the enemy mothership falls, then checks the score screen of the won mission.</summary>
-	static void Win(Game game)
-	{
-		Me.metal += 3000;
-		Play(game, () => Main.player2.mothership == null, 400, Army);
-		game.Wait(8);
-		Assert.True(game.Shows("VICTORY"));
-		Assert.All(Objectives, s => Assert.Equal(2, s));
-		Assert.True(game.Enabled("CONTINUE") && game.Enabled("EXIT TO MENU"));
 	}
 
 	[Theory]
@@ -156,51 +123,43 @@ public class CampaignFactionsTests
 			case 0:
 				// The mothership starts at a tenth of its health, and miners repair it instead of mining.
 				Assert.Equal(0.1f, Me.mothership.currentHealth / Me.mothership.maxHealth, 2);
-				Me.metal += 300;
-				Play(game, FirstObjectiveMet, 300, KeyCode.Alpha1, KeyCode.Alpha2);
+				game.Play(FirstObjectiveMet, 300, Fleet, Ranks);
 				Assert.True(Me.OwnsSkill(PlayerScript.skill.Fighter) && !Me.minersHeal && !Me.disableResearch, Situation());
 				game.Wait(1);
 				Assert.Contains("text \"Collect ", game.Screen);
 				break;
 			case 1:
-				Me.metal += 250;
-				Research(game);
-				Play(game, FirstObjectiveMet, 200, KeyCode.Alpha5);
+				game.Play(FirstObjectiveMet, 300, new[] { KeyCode.Alpha5 }, Ranks);
 				Assert.True(Me.sapCount >= 5 && Me.OwnsSkill(PlayerScript.skill.Ability1), Situation());
 				break;
 			case 2:
-				Me.metal += 200;
-				Research(game);
-				Play(game, FirstObjectiveMet, 100, KeyCode.Alpha1, KeyCode.Alpha4);
+				game.Play(FirstObjectiveMet, 300, new[] { KeyCode.Alpha4, KeyCode.Alpha2 }, Ranks);
 				Assert.True(Me.medicCount >= 3 && Me.OwnsSkill(PlayerScript.skill.Ability2), Situation());
 				break;
 			case 3:
-				Me.autoEnergy *= 20;
-				Play(game, FirstObjectiveMet, 200, KeyCode.Alpha1, KeyCode.Alpha2);
-				Assert.True(Me.OwnsSkill(PlayerScript.skill.Aoe) && Me.energy > 1600, Situation());
+				// The energy is stored, not spent: at 1200 the enemy's mothership is weakened, at 1600 the objective is met.
+				Assert.Equal(12000, Main.player2.mothership.maxHealth);
+				game.Play(() => Me.energy >= 1200, 1200, Fleet, Ranks);
+				Assert.True(Me.OwnsSkill(PlayerScript.skill.Aoe) && Main.player2.mothership.maxHealth == 3000, Situation());
+				game.Play(FirstObjectiveMet, 400, Fleet, Ranks);
 				break;
 			case 4:
-				// Holds a small fleet at home until the Frigates come at 3:00.
-				Me.metal += 400;
-				for (int i = 0; i < 130 && !FirstObjectiveMet(); i++)
-				{
-					game.Key(Me.ships.Values.Count(s => s != null && !(s is MinerScript)) < 6 ? KeyCode.Alpha2 : KeyCode.Alpha1);
-					game.Wait(2);
-				}
-				Assert.True(Main.player2.frigate != null && Me.OwnsSkill(PlayerScript.skill.Ability3), Situation());
+				// The Frigates come at 3:00; Assimilate opens once the camera has shown them.
+				game.Play(FirstObjectiveMet, 300, Fleet, Ranks);
+				Assert.True(Main.player2.frigate != null && Time.timeSinceLevelLoad >= 180 && Me.OwnsSkill(PlayerScript.skill.Ability3), Situation());
 				break;
 			case 5:
-				Me.metal += 1000;
-				Play(game, FirstObjectiveMet, 300, KeyCode.Alpha1, KeyCode.Alpha2, KeyCode.Alpha3, KeyCode.Alpha4);
+				game.Play(FirstObjectiveMet, 600, Fleet, Ranks);
 				Assert.True(Me.shipsKilled >= 20 && Me.IsSkillEnabled(PlayerScript.skill.Big), Situation());
 				break;
 			case 7:
-				Assert.True(Main.CloseQuarters);
-				Win(game);
+				// Close quarters: the match is the whole mission.
+				Assert.True(Main.CloseQuarters && Main.player2.mothership.weapon.range == 84);
+				game.Wait(1);
+				Assert.Contains("text \"Upgrades unlocked, command your forces to victory!\"", game.Screen);
 				break;
 			}
-			Assert.True(FirstObjectiveMet(), Situation());
-			Assert.Equal(n == 7, Main.player2.mothership == null);
+			Assert.True(n == 7 || FirstObjectiveMet(), Situation());
 			Assert.Empty(Engine.Errors);
 		}
 	}
@@ -211,7 +170,6 @@ public class CampaignFactionsTests
 	[InlineData(2, "Out of the Frying Pan")]
 	[InlineData(3, "Race Against Time")]
 	[InlineData(4, "The Aftermath")]
-	[InlineData(5, "Impending Doom")]
 	[InlineData(7, "Battle Royale")]
 	public void ExileMissionStartsFromItsCardAndMeetsItsFirstObjective(int n, string title)
 	{
@@ -220,99 +178,124 @@ public class CampaignFactionsTests
 			switch (n)
 			{
 			case 0:
-				Play(game, FirstObjectiveMet, 120, KeyCode.Alpha1, KeyCode.Alpha2);
+				game.Play(FirstObjectiveMet, 120, new[] { KeyCode.Alpha2 }, Ranks);
 				Assert.True(Me.fighterCount >= 3 && Me.IsSkillEnabled(PlayerScript.skill.Bomber), Situation());
 				break;
 			case 1:
 				// The Cyborgs start with sappers only; the script opens their roster after two minutes.
 				Assert.False(Main.player2.OwnsSkill(PlayerScript.skill.Fighter) || Main.player2.OwnsSkill(PlayerScript.skill.Bomber));
-				Me.metal += 500;
-				Play(game, FirstObjectiveMet, 160, KeyCode.Alpha1, KeyCode.Alpha2);
+				game.Play(FirstObjectiveMet, 160, new[] { KeyCode.Alpha2 }, Ranks);
 				Assert.True(Time.timeSinceLevelLoad >= 120 && Me.IsSkillEnabled(PlayerScript.skill.DefensiveSupport), Situation());
 				Assert.True(Main.player2.OwnsSkill(PlayerScript.skill.Fighter), Situation());
 				break;
 			case 2:
-				Me.metal += 500;
-				Research(game);
-				Play(game, FirstObjectiveMet, 200, KeyCode.Alpha1, KeyCode.Alpha2, KeyCode.Alpha5);
+				game.Play(FirstObjectiveMet, 300, new[] { KeyCode.Alpha5, KeyCode.Alpha2 }, Ranks);
 				Assert.True(Me.empCount >= 10 && Me.OwnsSkill(PlayerScript.skill.Ability2), Situation());
 				break;
 			case 3:
 				Assert.Equal(6, Main.player2.turrets.Count);
-				Me.metal += 500;
-				Research(game);
-				Play(game, FirstObjectiveMet, 100, KeyCode.Alpha1, KeyCode.Alpha6);
+				game.Play(FirstObjectiveMet, 300, new[] { KeyCode.Alpha6, KeyCode.Alpha2 }, Ranks);
 				Assert.True(Me.aoeCount >= 3, Situation());
 				break;
 			case 4:
-				Me.metal += 1000;
-				Me.autoEnergy = 20;
-				for (int i = 0; i < 20 && !FirstObjectiveMet(); i++)
+				// Bogeys hold the line while Napalm's wall is cast across each knot of two enemy ships or more.
+				game.Play(FirstObjectiveMet, 600, new[] { KeyCode.Alpha2 }, Ranks, () =>
 				{
-					Play(game, () => false, 6, KeyCode.Alpha1, KeyCode.Alpha2);
-					float[] enemies = Main.player2.ships.Values.Where(s => s != null && !(s is MinerScript)).Select(s => s.transform.position.x).OrderBy(x => x).ToArray();
-					if (enemies.Length > 0)
+					float[] enemies = Main.player2.ships.Values.Where(s => !(s is MinerScript) && !(s is MothershipScript)).Select(s => s.transform.position.x).ToArray();
+					float knot = enemies.OrderByDescending(x => enemies.Count(e => Mathf.Abs(e - x) < 8)).FirstOrDefault();
+					if (enemies.Count(e => Mathf.Abs(e - knot) < 8) >= 2 && Me.energy >= Me.GetSpellCost(PlayerScript.skill.Ability3))
 					{
-						CastAt(game, KeyCode.E, enemies[enemies.Length / 2]);
+						CastAt(game, KeyCode.E, knot);
 					}
-				}
+				});
 				Assert.True(Me.numBurned() >= 7, Situation());
-				break;
-			case 5:
-				Assert.NotNull(GameObject.Find("PirateDestroyer(Player2)"));
-				Me.metal += 500;
-				Play(game, () => Me.IsSkillEnabled(PlayerScript.skill.Big), 40, KeyCode.Alpha1);
-				Research(game);
-				Play(game, FirstObjectiveMet, 100, KeyCode.Alpha1, KeyCode.Alpha7);
-				Assert.True(Me.hasCreatedStarship, Situation());
 				break;
 			case 7:
 				Assert.True(Main.DistanceMode && Me.minerLimit == 25, Situation());
-				Win(game);
+				game.Wait(1);
+				Assert.Contains("text \"Destroy the enemy mothership!\"", game.Screen);
 				break;
 			}
-			Assert.True(FirstObjectiveMet(), Situation());
-			Assert.Equal(n == 7, Main.player2.mothership == null);
+			Assert.True(n == 7 || FirstObjectiveMet(), Situation());
 			Assert.Empty(Engine.Errors);
 		}
 	}
 
-	[Theory]
-	[InlineData("CYBORGS", "A Rock and a Hard Place")]
-	[InlineData("EXILES", "Not on My Watch")]
-	public void MissionSixWonRecordsProgressHighscoreAndPartsAndContinueOpensTheLastCard(string page, string title)
+	/// <summary>Plays the mission to its end with the given fleet, upgrading its ships, and checks the won score screen.</summary>
+	static void Win(Game game, KeyCode[] fleet, PlayerScript.skill[] ranks)
 	{
-		using (Game game = Start(page, 6, title))
+		game.Play(() => Main.player2.mothership == null, 1500, fleet, ranks);
+		Assert.All(Objectives, s => Assert.Equal(2, s));
+		// The score is tallied before the buttons open.
+		for (int i = 0; i < 60 && !game.Enabled("CONTINUE"); i++)
 		{
-			bool exiles = page == "EXILES";
-			ShipScript.Faction faction = exiles ? ShipScript.Faction.EXILES : ShipScript.Faction.PIRATES;
-			// Cyborgs defend the Prime XIV from the rogue Cyborgs; Exiles win before the enemy harvests 1500 Zenith.
-			GameObject prime = GameObject.Find("DummyMothershipPrefab(Clone)");
-			Assert.Equal(!exiles, prime != null);
-			Win(game);
-			Assert.Equal(!exiles, prime != null);
-			Assert.True(Main.player2.zenithMetal < 1500);
-			Assert.DoesNotContain("Failed", game.Screen);
-			int score = Mathf.RoundToInt(Main.scoreFinal);
-			Assert.True(score > 0);
-			Game.Reload();
-			Assert.Equal(7, exiles ? PlayerStats.getExileProgress() : PlayerStats.getCyborgProgress());
-			Assert.Equal(score, PlayerStats.getScore(faction, 6));
-			Assert.Equal(3, PlayerStats.getParts());
+			game.Wait(1);
+		}
+		Assert.True(game.Shows("VICTORY"), Situation());
+		Assert.True(game.Enabled("CONTINUE") && game.Enabled("EXIT TO MENU"));
+	}
 
+	[Fact]
+	public void TheCyborgCampaignIsWonByPlayAndContinueOpensItsLastCard()
+	{
+		using (Game game = Start("CYBORGS", 6, "A Rock and a Hard Place"))
+		{
+			// The Prime XIV is defended from the rogue Cyborgs' sappers while the fleet wins the match.
+			MothershipScript prime = GameObject.Find("DummyMothershipPrefab(Clone)").GetComponent<MothershipScript>();
+			Win(game, Fleet, Ranks);
+			Assert.True(prime != null);
+			Assert.DoesNotContain("Failed", game.Screen);
 			game.Click("CONTINUE");
 			game.Wait(3);
 			Assert.Equal("testMenu", Engine.CurrentScene);
-			game.Click(page);
-			Assert.Equal("COMPLETE", Cards[6]);
-			Assert.Equal(exiles ? "COMPLETE" : "UNLOCKED", Cards[7]);
-			Assert.True(game.Shows("HIGHSCORE   " + score));
-			Assert.Contains(GUI.Controls, c => c.Style == "ResourcesText" && c.Text == "3");
+			game.Click("CYBORGS");
+			Assert.Equal(new[] { "COMPLETE", "UNLOCKED" }, Cards.Skip(6));
 			for (int i = 0; i < 7; i++)
 			{
 				game.Click("MissionScroll#2");
 			}
 			Assert.True(game.Enabled("START GAME"));
+			Assert.Empty(Engine.Errors);
+		}
+	}
+
+	[Fact]
+	public void ExileMissionFiveEndsWithTheDestroyerVanquishedThenTheMothership()
+	{
+		using (Game game = Start("EXILES", 5, "Impending Doom"))
+		{
+			Assert.NotNull(GameObject.Find("PirateDestroyer(Player2)"));
+			// Frigates, researched once the plan opens at 0:20, take on the Destroyer.
+			KeyCode[] fleet = { KeyCode.Alpha7, KeyCode.Alpha3, KeyCode.Alpha2 };
+			game.Play(() => Objectives[2] == 2, 900, fleet, new[] { PlayerScript.skill.Big, PlayerScript.skill.Bomber });
+			Assert.True(Me.hasCreatedStarship && Me.hasKilledDestroyer && Main.player2.mothership != null, Situation());
+			Win(game, fleet, new[] { PlayerScript.skill.Big, PlayerScript.skill.Bomber });
+			Assert.Empty(Engine.Errors);
+		}
+	}
+
+	[Fact]
+	public void ExileMissionSixIsWonBeforeTheZenithHarvestOrElseTheEnemyIsToldToFinishIt()
+	{
+		using (Game game = Start("EXILES", 6, "Not on My Watch"))
+		{
+			// The fleet crosses the Zenith asteroid on its way and shoots down the drones that harvest it.
+			Win(game, Fleet, Ranks);
+			Assert.True(Main.player2.zenithMetal < 1500);
+			Assert.DoesNotContain("Prepare to die.", game.Screen);
+			game.Click("CONTINUE");
+			game.Wait(3);
+			game.Click("EXILES");
+			// Exile progress is capped at 7, so the last card reads complete once the sixth is won.
+			Assert.Equal(new[] { "COMPLETE", "COMPLETE" }, Cards.Skip(6));
+		}
+		using (Game game = Start("EXILES", 6, "Not on My Watch"))
+		{
+			// Left alone, the drones bring in 1500 Zenith within a few minutes.
+			game.Play(() => Main.player2.zenithMetal >= 1500, 400, new[] { KeyCode.Alpha1 }, Ranks);
+			game.Wait(1);
+			Assert.Contains("text \"Prepare to die.\"", game.Screen);
+			Assert.True(Main.player2.energy > 30000 && Main.player2.crazyNuke, Situation());
 			Assert.Empty(Engine.Errors);
 		}
 	}

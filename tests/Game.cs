@@ -63,6 +63,63 @@ public class Game : IDisposable
 		Engine.Run(seconds);
 	}
 
+	/// <summary>
+	/// Plays on as a player would, deciding each second from the game's state, until done or the time is up: miners up to the
+	/// limit; then every plan on offer researched, saving up for it; then, once a few ships are out, the next upgrade of the
+	/// first of the given types that can still rise (hull after weapon), saving up for it; with what is left, one of the given
+	/// ships a second by its hotkey, in turn among those it owns. The action runs each second before the wait.
+	/// </summary>
+	public void Play(Func<bool> done, float seconds, KeyCode[] ships, PlayerScript.skill[] upgrades, Action each = null)
+	{
+		PlayerScript me = GameObject.Find("MainScript").GetComponent<MainScript>().player1;
+		PlayerScript.skill[] types = { PlayerScript.skill.Bomber, PlayerScript.skill.DefensiveSupport, PlayerScript.skill.OffensiveSupport, PlayerScript.skill.Aoe, PlayerScript.skill.Big };
+		int next = 0;
+		for (float t = 0; t < seconds && !done() && me.mothership != null; t++)
+		{
+			bool save = me.minerCount < me.minerLimit;
+			if (save && me.metal >= me.GetPrice(PlayerScript.skill.Miner))
+			{
+				Key(KeyCode.Alpha1);
+			}
+			PlayerScript.skill plan = types.FirstOrDefault(s => me.IsSkillEnabled(s) && !me.OwnsSkill(s) && !me.IsPurchasing(s) && me.GetRequiredUnlocks(s) <= me.GetNumUnlockedShips());
+			PlayerScript.skill up = upgrades.FirstOrDefault(s => me.OwnsSkill(s) && me.GetRank(s, true) < PlayerScript.RANK_CAP);
+			bool hull = up != 0 && me.GetRank(up, true) < me.GetRank(up, false);
+			if (!save && plan != 0)
+			{
+				save = !me.CanPurchase(plan);
+				if (!save)
+				{
+					Click("RESEARCH");
+					Click("PURCHASE");
+					Key(KeyCode.Escape);
+				}
+			}
+			else if (!save && up != 0 && me.GetShipcount() - me.shipCount[0] >= 4 && me.GetUpgradeTimer(up, hull) == -1 && me.GetUpgradeTimer(up, !hull) == -1)
+			{
+				save = !me.CanUpgrade(up, hull);
+				if (!save)
+				{
+					Click("RESEARCH");
+					// The tile's button is the first of its style after the tile's icon in the window.
+					string style = hull ? "ResearchTierButtonBlue" : "ResearchTierButton";
+					Click(style + "#" + (GUI.Controls.SkipWhile(c => c.Style != "OutterButton").TakeWhile(c => c.Style != me.GetFactionName(up) + up).Count(c => c.Style == style) + 1));
+					Key(KeyCode.Escape);
+				}
+			}
+			KeyCode key = ships.Skip(next % ships.Length).Concat(ships).FirstOrDefault(k => me.OwnsSkill((PlayerScript.skill)(k - KeyCode.Alpha1)));
+			if (!save && key != 0 && me.metal >= me.GetPrice((PlayerScript.skill)(key - KeyCode.Alpha1)))
+			{
+				Key(key);
+				next = Array.IndexOf(ships, key) + 1;
+			}
+			if (each != null)
+			{
+				each();
+			}
+			Wait(1);
+		}
+	}
+
 	public bool Shows(string text)
 	{
 		return GUI.Controls.Any(c => c.Text == text);

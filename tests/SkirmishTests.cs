@@ -312,13 +312,8 @@ public class SkirmishTests
 		}
 		using (Game game = Start(true))
 		{
-			Main.player1.metal = 2000;
-			Main.player2.mothership.currentHealth = 50;
-			for (int i = 0; i < 400 && !Main.scoreScreen; i++)
-			{
-				game.Key(KeyCode.Alpha2);
-				game.Wait(1);
-			}
+			// Won by play on EASY: Artillery researched, built and upgraded.
+			game.Play(() => Main.scoreScreen, 1500, new[] { KeyCode.Alpha3 }, new[] { PlayerScript.skill.Bomber });
 			game.Wait(20);
 			Assert.True(game.Shows("VICTORY"));
 			Assert.True(game.Shows("RESEARCH") && game.Shows("SCORE"));
