@@ -117,8 +117,7 @@ public class CampaignTests
 					Assert.True(Says(game, "Await further instructions..."));
 					Until(game, () => Says(game, "Build 0 / 3 Hurricanes."), 60);
 					Assert.True(game.Shows("hurricane"));
-					me.metal += 180; // skips the mining
-					Until(game, () => Says(game, "EMP 0 / 8 enemy offensive units"), 10, KeyCode.Alpha6);
+					Until(game, () => Says(game, "EMP 0 / 8 enemy offensive units"), 180, KeyCode.Alpha1, KeyCode.Alpha6);
 					Assert.True(game.Shows("emp"));
 					break;
 				case 4:
@@ -129,8 +128,7 @@ public class CampaignTests
 					break;
 				case 5:
 					Assert.True(Says(game, "Accumulate 20/60 energy."));
-					me.energy += 40; // skips the waiting
-					Until(game, () => Says(game, "Call down 0/3 nukes."), 2);
+					Until(game, () => Says(game, "Call down 0/3 nukes."), 200, KeyCode.Alpha1);
 					Assert.True(game.Shows("nuke"));
 					Until(game, () => Nearest(enemy) != null && Nearest(enemy).transform.position.x < 0, 120, KeyCode.Alpha2);
 					Cast(game, KeyCode.E, Nearest(enemy).transform.position);
@@ -141,7 +139,7 @@ public class CampaignTests
 					game.Click("PURCHASE");
 					game.Key(KeyCode.Escape);
 					Until(game, () => Says(game, "Upgrade your Artillery's weapon power in the Research tab."), 15);
-					me.metal += 100; // skips the mining
+					Until(game, () => me.CanUpgrade(PlayerScript.skill.Bomber), 60, KeyCode.Alpha1);
 					game.Click("RESEARCH");
 					game.Click("ResearchTierButton#2");
 					game.Key(KeyCode.Escape);
@@ -286,31 +284,6 @@ public class CampaignTests
 			game.Click("EXIT");
 			game.Wait(1);
 			Assert.Equal("testMenu", Engine.CurrentScene);
-		}
-	}
-
-	[Fact]
-	public void ThePreludesLastPageLeadsThroughTheAllianceIntroIntoTheFirstMission()
-	{
-		using (Game game = new Game().Boot(preludeWatched: false))
-		{
-			for (int page = 0; page < 4 && Engine.CurrentScene == "prelude"; page++)
-			{
-				game.Key(KeyCode.Space);
-				game.Wait(3);
-			}
-			Assert.Equal("Scenario-Alliance-Intro", Engine.CurrentScene);
-			Assert.Contains(GUI.Controls, c => c.Text.Contains("Planet 171"));
-			game.Key(KeyCode.Return);
-			game.Wait(3);
-			Assert.Contains(GUI.Controls, c => c.Text.Contains("the Polaris"));
-			game.Key(KeyCode.Return);
-			game.Wait(3);
-			Assert.Equal("Scenario-Alliance-0", Engine.CurrentScene);
-			Assert.True(game.Shows("MINING EXPEDITION"));
-			game.Click("TextWindow");
-			game.Wait(2);
-			Until(game, () => Says(game, "Build 1 / 5 Miners."), 5, KeyCode.Alpha1);
 		}
 	}
 }

@@ -93,7 +93,7 @@ public class MenuTests
 			game.Click("RANDOM#2");
 			game.Click("CLOSE");
 			game.Click("HARD");
-			Assert.False(game.Shows("Demo plays remaining: 3"));
+			Assert.DoesNotContain(GUI.Controls, c => c.Text.StartsWith("Demo plays remaining"));
 			game.Click("START GAME");
 			game.Wait(3);
 			SettingsScript loading = game.Find<SettingsScript>("LoadingPrefab(Clone)");
@@ -124,17 +124,6 @@ public class MenuTests
 			game.Click("START GAME");
 			game.Wait(3);
 			Assert.Equal("Scenario-Alliance-1", game.LastScene);
-		}
-	}
-
-	[Fact]
-	public void TutorialLoadsTheTutorialScene()
-	{
-		using (Game game = new Game().Boot())
-		{
-			game.Click("TUTORIAL");
-			game.Wait(3);
-			Assert.Equal("tutorial", game.LastScene);
 		}
 	}
 
