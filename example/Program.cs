@@ -50,7 +50,7 @@ static class Program
 				case "mouse":
 				case "press":
 				case "rpress":
-					if (xy.Length != 2)
+					if (xy.Length != 2 || Array.Exists(xy, s => float.IsNaN(Number(s))))
 					{
 						Console.WriteLine("! " + w[0] + " X Y");
 						continue;
@@ -65,7 +65,7 @@ static class Program
 					Engine.Run(3 * Engine.FrameTime);
 					break;
 				case "drag":
-					if (xy.Length != 4)
+					if (xy.Length != 4 || Array.Exists(xy, s => float.IsNaN(Number(s))))
 					{
 						Console.WriteLine("! drag X1 Y1 X2 Y2");
 						continue;
@@ -79,6 +79,11 @@ static class Program
 					Engine.Run(3 * Engine.FrameTime);
 					break;
 				case "wait":
+					if (xy.Length != 1 || float.IsNaN(Number(rest)))
+					{
+						Console.WriteLine("! wait SECONDS");
+						continue;
+					}
 					Engine.Run(Number(rest));
 					break;
 				default:
@@ -93,9 +98,11 @@ static class Program
 		return 0;
 	}
 
+	/// <summary>The number a command's word gives, or NaN where the word is no number.</summary>
 	static float Number(string s)
 	{
-		return float.Parse(s, CultureInfo.InvariantCulture);
+		float n;
+		return float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out n) ? n : float.NaN;
 	}
 
 	static void Show()
