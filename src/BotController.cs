@@ -3,8 +3,9 @@ using UnityEngine;
 /// <summary>
 /// The computer opponent. Every half second it builds miners up to the limit, then works through a
 /// fixed build order of the ships it owns, waiting until it can pay for the next one. Spare metal
-/// goes into researching new ship plans and upgrading the ships it has. It casts no abilities.
-/// Difficulty only changes its build cooldowns, through getCooldownFactor.
+/// goes into researching new ship plans and upgrading the ships it has. It casts each ability it owns
+/// as soon as it is off cooldown and paid for. Difficulty only changes its build cooldowns, through
+/// getCooldownFactor.
 /// </summary>
 public class BotController
 {
@@ -41,6 +42,16 @@ public class BotController
 		PlayerScript.skill.Big,
 	};
 
+	/// <summary>
+	/// The abilities whose area is friendly (isFriendly in its script or prefab), by faction
+	/// [Alliance, Pirate, Exile] and slot: Repair, High Voltage and Last Stand.
+	/// </summary>
+	private static bool[][] friendlyAbilities = {
+		new bool[] { true, false, false },
+		new bool[] { true, false, false },
+		new bool[] { false, true, false },
+	};
+
 	public BotController(PlayerScript player) {
 		this.player = player;
 	}
@@ -59,6 +70,8 @@ public class BotController
 		if (player == null || player.mothership == null) return;
 		if (Time.time < nextThink) return;
 		nextThink = Time.time + thinkDelay;
+
+		castAbilities();
 
 		// Miners come first. While the miner cooldown runs, ships may be bought only with metal
 		// beyond the price of the next miner.
@@ -145,5 +158,45 @@ public class BotController
 				return;
 			}
 		}
+	}
+
+	/// <summary>
+	/// Casts every ability it owns that is off cooldown and paid for, the way the player does:
+	/// selects it, then casts it at a point. A friendly area goes on its own ship nearest the
+	/// enemy's mothership, any other on the enemy's ship nearest its own mothership; with no such
+	/// ship it waits. While crazyNuke is set the third ability goes on the enemy's mothership.
+	/// </summary>
+	private void castAbilities() {
+		for (int slot = 0; slot < 3; slot++) {
+			PlayerScript.skill s = PlayerScript.skill.Ability1 + slot;
+			if (!player.OwnsSkill(s) || player.OnCooldown(slot) || player.GetSpellCost(s) > player.energy) continue;
+			ShipScript target;
+			if (slot == 2 && player.crazyNuke) {
+				target = player.enemy.mothership;
+			} else if (friendlyAbilities[(int)player.GetFaction(s)][slot]) {
+				target = nearestShip(player, player.enemy.mothership);
+			} else {
+				target = nearestShip(player.enemy, player.mothership);
+			}
+			if (target == null) continue;
+			if (slot == 0) player.UseAbility1();
+			else if (slot == 1) player.UseAbility2();
+			else player.UseAbility3();
+			player.castSpell(target.transform.position);
+		}
+	}
+
+	/// <summary>
+	/// The owner's ship nearest the given mothership, leaving out miners and motherships.
+	/// </summary>
+	private static ShipScript nearestShip(PlayerScript owner, MothershipScript to) {
+		ShipScript nearest = null;
+		foreach (ShipScript s in owner.ships.Values) {
+			if (s == null || s is MinerScript || s is MothershipScript) continue;
+			if (nearest == null || Vector3.Distance(s.transform.position, to.transform.position) < Vector3.Distance(nearest.transform.position, to.transform.position)) {
+				nearest = s;
+			}
+		}
+		return nearest;
 	}
 }

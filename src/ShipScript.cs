@@ -1101,6 +1101,7 @@ public abstract class ShipScript : MonoBehaviour
         player.DecShipCount(skill);
         //Mutiny that ship to player
         player = player.enemy;
+        player.AddShipCount(skill);
         player.ships.Add(shipId, this);
         // Every ship on both sides that was aiming at this ship drops it, so nobody keeps shooting
         // at an ally or ignoring a new enemy.

@@ -89,12 +89,13 @@ public class CampaignFactionsTests
 		return Objectives[0] == 2;
 	}
 
-	/// <summary>Clicks the minimap to move the camera over world x, selects the ability and clicks the middle of the field.</summary>
-	static void CastAt(Game game, KeyCode ability, float x)
+	/// <summary>Clicks the minimap to move the camera over the spot, selects the ability and clicks the spot.</summary>
+	static void CastAt(Game game, KeyCode ability, Vector3 spot)
 	{
-		Press(game, x + UnityEngine.Screen.width / 2, UnityEngine.Screen.height - 50);
+		Press(game, spot.x + UnityEngine.Screen.width / 2, UnityEngine.Screen.height - 50);
 		game.Key(ability);
-		Press(game, UnityEngine.Screen.width / 2, UnityEngine.Screen.height / 2);
+		Vector3 at = Camera.main.WorldToScreenPoint(spot);
+		Press(game, at.x, at.y);
 	}
 
 	static void Press(Game game, float x, float y)
@@ -147,6 +148,18 @@ public class CampaignFactionsTests
 				// The Frigates come at 3:00; Assimilate opens once the camera has shown them.
 				game.Play(FirstObjectiveMet, 300, Fleet, Ranks);
 				Assert.True(Main.player2.frigate != null && Time.timeSinceLevelLoad >= 180 && Me.OwnsSkill(PlayerScript.skill.Ability3), Situation());
+				// A stolen Frigate counts as its thief's ship, and no longer as the Exiles'.
+				game.Play(() => Objectives[1] == 2, 60, Fleet, Ranks, () =>
+				{
+					ShipScript frigate = Main.player2.ships.Values.FirstOrDefault(s => s.skill == PlayerScript.skill.Big);
+					if (frigate != null && !Me.OnCooldown(2) && Me.energy >= Me.GetSpellCost(PlayerScript.skill.Ability3))
+					{
+						CastAt(game, KeyCode.E, frigate.transform.position);
+					}
+				});
+				Func<PlayerScript, int> frigates = p => p.ships.Values.Count(s => s.skill == PlayerScript.skill.Big);
+				Assert.True(frigates(Me) > 0 && Me.shipCount[(int)PlayerScript.skill.Big] == frigates(Me), Situation());
+				Assert.Equal(frigates(Main.player2), Main.player2.shipCount[(int)PlayerScript.skill.Big]);
 				break;
 			case 5:
 				game.Play(FirstObjectiveMet, 600, Fleet, Ranks);
@@ -205,7 +218,7 @@ public class CampaignFactionsTests
 					float knot = enemies.OrderByDescending(x => enemies.Count(e => Mathf.Abs(e - x) < 8)).FirstOrDefault();
 					if (enemies.Count(e => Mathf.Abs(e - knot) < 8) >= 2 && Me.energy >= Me.GetSpellCost(PlayerScript.skill.Ability3))
 					{
-						CastAt(game, KeyCode.E, knot);
+						CastAt(game, KeyCode.E, new Vector3(knot, 0, 0));
 					}
 				});
 				Assert.True(Me.numBurned() >= 7, Situation());
@@ -295,7 +308,14 @@ public class CampaignFactionsTests
 			game.Play(() => Main.player2.zenithMetal >= 1500, 400, new[] { KeyCode.Alpha1 }, Ranks);
 			game.Wait(1);
 			Assert.Contains("text \"Prepare to die.\"", game.Screen);
-			Assert.True(Main.player2.energy > 30000 && Main.player2.crazyNuke, Situation());
+			Assert.True(Main.player2.crazyNuke, Situation());
+			// The final barrage, a nuke on the mothership every 3 seconds, goes on until the end.
+			game.Play(() => false, 900, new[] { KeyCode.Alpha1 }, Ranks);
+			for (int i = 0; i < 60 && !game.Shows("DEFEAT"); i++)
+			{
+				game.Wait(1);
+			}
+			Assert.True(game.Shows("DEFEAT") && Main.player2.nukesCount >= 30, Situation());
 			Assert.Empty(Engine.Errors);
 		}
 	}

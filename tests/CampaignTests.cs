@@ -123,8 +123,8 @@ public class CampaignTests
 				case 4:
 					Assert.Contains("text \"Destroy the enemy mothership: 6:5", game.Screen);
 					Until(game, () => game.Screen.Contains("text \"Destroy the enemy mothership: 6:1"), 60, KeyCode.Alpha1, KeyCode.Alpha2);
-					Until(game, () => enemy.mothership == null, 300, KeyCode.Alpha1, KeyCode.Alpha2);
-					Assert.True(me.mothership != null && Time.timeSinceLevelLoad < 7 * 60);
+					game.Play(() => enemy.mothership == null, 300, new[] { KeyCode.Alpha2, KeyCode.Alpha3 }, new[] { PlayerScript.skill.Fighter, PlayerScript.skill.Bomber });
+					Assert.True(enemy.mothership == null && me.mothership != null && Time.timeSinceLevelLoad < 7 * 60);
 					break;
 				case 5:
 					Assert.True(Says(game, "Accumulate 20/60 energy."));

@@ -152,12 +152,21 @@ public class SkirmishTests
 	}
 
 	[Fact]
-	public void ComputerBuildsResearchesAndAttacks()
+	public void ComputerBuildsResearchesAttacksAndCastsItsAbilities()
 	{
-		using (Game game = Start(true))
+		using (Game game = Start(true, "CYBORGS#2"))
 		{
 			PlayerScript bot = Main.player2;
-			game.Wait(120);
+			// High Voltage, its cheapest ability and a friendly one, goes on its own ships as soon as it has the energy.
+			bool spent = false, berserk = false;
+			for (int i = 0; i < 120; i++)
+			{
+				float energy = bot.energy;
+				game.Wait(1);
+				spent |= bot.energy < energy;
+				berserk |= bot.ships.Values.Any(s => s != null && s.isBerserked());
+			}
+			Assert.True(spent && berserk && bot.frenzyCount > 0, spent + " " + berserk);
 			Assert.True(bot.minerCount > 0);
 			Assert.True(bot.shipsLost > 0 || bot.ships.Values.Any(s => s is BattleshipScript && !(s is MothershipScript)));
 			Assert.True(bot.plans.Count(p => p) > 3);
@@ -197,8 +206,10 @@ public class SkirmishTests
 		{
 			PlayerScript me = Main.player1;
 			DropScript drop = null;
+			// Fighters hold the enemy off while their kills drop pickups.
 			for (int i = 0; i < 240 && drop == null; i++)
 			{
+				game.Key(KeyCode.Alpha2);
 				game.Wait(1);
 				drop = me.drops.OfType<DropScript>().FirstOrDefault(d => d != null && d.metalBonus + d.energyBonus > 0);
 			}
