@@ -168,7 +168,7 @@ public class BotController
 	/// </summary>
 	private void castAbilities() {
 		for (int slot = 0; slot < 3; slot++) {
-			PlayerScript.skill s = PlayerScript.skill.Ability1 + slot;
+			PlayerScript.skill s = player.GetAbilityByInt(slot);
 			if (!player.OwnsSkill(s) || player.OnCooldown(slot) || player.GetSpellCost(s) > player.energy) continue;
 			ShipScript target;
 			if (slot == 2 && player.crazyNuke) {
