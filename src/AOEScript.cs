@@ -111,11 +111,12 @@ public abstract class AOEScript: MonoBehaviour {
 	
 	void OnTriggerStay(Collider other){
 		if (oneShot){
-			// A collider without a ShipScript still reaches effect with null.
+			// A collider without a ShipScript is recorded but never reaches effect.
 			if (!alreadyHit.Contains(other)){
 				GameObject otherObj = other.gameObject;
 				ShipScript shipScript = (ShipScript)otherObj.GetComponent<ShipScript>();
-				effect(shipScript);
+				if (shipScript != null)
+					effect(shipScript);
 				alreadyHit.Add(other);
 			}
 		}

@@ -33,8 +33,9 @@ public class AbilityUnlockedScript : MonoBehaviour {
 	{
 		if (kill)
 		{
-			// Dividing by timeScale keeps the slide speed the same when the game is slowed.
-			xOffset = Mathf.Lerp(xOffset, -10 - Screen.width/2 - width/2, Time.deltaTime * 5/Time.timeScale);
+			// Dividing by timeScale keeps the slide speed the same when the game is slowed; while
+			// paused (timeScale 0) the panel holds still.
+			xOffset = Mathf.Lerp(xOffset, -10 - Screen.width/2 - width/2, Time.timeScale > 0 ? Time.deltaTime * 5/Time.timeScale : 0);
 			// Destroyed within 5 px of the off-screen target. For a screen 1024 wide and a panel
 			// 400 wide that target is -722.
 			if (Mathf.Abs(xOffset - (-10 - Screen.width/2 - width/2)) < 5)
@@ -44,7 +45,7 @@ public class AbilityUnlockedScript : MonoBehaviour {
 		{
 			// Centre position. With the same sizes it is 312. Within 5 px it snaps to the exact
 			// spot so the lerp doesn't creep.
-			xOffset = Mathf.Lerp(xOffset, Screen.width/2 - width/2, Time.deltaTime * 5/Time.timeScale);
+			xOffset = Mathf.Lerp(xOffset, Screen.width/2 - width/2, Time.timeScale > 0 ? Time.deltaTime * 5/Time.timeScale : 0);
 			if (Mathf.Abs(xOffset - (Screen.width/2 - width/2)) < 5)
 				xOffset = Screen.width/2 - width/2;
 		}

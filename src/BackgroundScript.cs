@@ -102,7 +102,7 @@ public class BackgroundScript : MonoBehaviour {
 			}
 			// Setting renderer.material gives each object its own material instance.
 			foreach (GameObject g in layer1){
-	            g.renderer.material.SetColor("_TintColor", color1);
+	            g.renderer.material.color = color1;
 	        }
 		}
 		

@@ -18,8 +18,8 @@ public class FogOfWarScript2 : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		
-		// Fog regrows at 0.1 per second, so a fully cleared patch (alpha 0) takes 5 seconds to
-		// return to the 0.5 cap.
+		// Fog regrows at 0.1 per second for the 5 seconds after a player unit last touched it, so
+		// a fully cleared patch (alpha 0) returns to the 0.5 cap.
 		if (alpha < 0.5f && Time.time < idleTimer)
 		{
 			alpha += Time.deltaTime * 0.1f;
@@ -46,7 +46,7 @@ public class FogOfWarScript2 : MonoBehaviour {
 			if (alpha < 0.0f)
 				alpha = 0.0f;
 			
-			idleTimer = 5.0f;
+			idleTimer = Time.time + 5.0f;
 			
 			enabled = true;
 		}

@@ -66,6 +66,8 @@ public class GUIScript : MonoBehaviour {
 								
 			GUILayout.EndVertical();
 			GUILayout.EndArea();			
+			
+			ProcessDialogueEvents(Event.current);
 		}
 		
 	}

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class LaserMarkerScript : MonoBehaviour {
-	private float spawnTime = Time.time;	
+	private float spawnTime;	
 	public long  lifeMillis = 750;
 	public int flipRate = 100;	
 	private ShipScript ship1;
@@ -26,6 +26,7 @@ public class LaserMarkerScript : MonoBehaviour {
 	public bool isRemote = false;
 	// Use this for initialization
 	void Awake () {
+		spawnTime = Time.time;
 		line = (LineRenderer) this.GetComponent<LineRenderer> ();
 		line.material = mat1;
 		line.enabled = false;

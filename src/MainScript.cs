@@ -1932,10 +1932,10 @@ public class MainScript : MonoBehaviour {
         if (GUILayout.Button("EXIT TO MENU", "scoreButton")) {
             isShuttingDown = true;
             if (Network.isClient || Network.isServer) {
-                Network.Disconnect();
                 if (Network.isServer) {
                     MasterServer.UnregisterHost();
                 }
+                Network.Disconnect();
             }
             Application.LoadLevel("testMenu");
         }
@@ -2308,10 +2308,10 @@ public class MainScript : MonoBehaviour {
         Time.timeScale = 1;
         isShuttingDown = true;
         if (IsNetworkedGame()) {
-            Network.Disconnect();
             if (Network.isServer) {
                 MasterServer.UnregisterHost();
             }
+            Network.Disconnect();
         }
     }
     private TutorialScript tutorial;

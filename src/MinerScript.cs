@@ -105,7 +105,7 @@ public class MinerScript : ShipScript {
 		if (this.miningTarget != null)
 		{
 			//heal mothership
-			if (this.player.minersHeal && !minesZenith) {
+			if (this.player.minersHeal && !minesZenith && this.miningTarget == this.player.mothership.transform) {
 				healMotherAction();
 				return;
 			}

@@ -61,7 +61,7 @@ public class MiningLaserScript : MonoBehaviour
 		}
 		
 		//update
-		this.transform.position = end;
+		this.transform.position = point;
 		this.RotateToward (this.start);
 	}
 	

@@ -46,10 +46,8 @@ public class PirateBomberScript : BattleshipScript {
 		}
 		if (player.getDifficulty() == 2) {
 			maxHealth *= 1.25f;
-			// Here explodeDamage gets 1.15 at difficulty 2, while health and weapon power get
-			// 1.25.
 			weaponPower *= 1.25f;
-			explodeDamage *= 1.15f;
+			explodeDamage *= 1.25f;
 		}
 		// Set after all multipliers so the ship starts at the final maxHealth.
 		currentHealth = maxHealth;

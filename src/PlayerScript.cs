@@ -810,7 +810,7 @@ public class PlayerScript : MonoBehaviour
 		if (minerCount < minerLimit && metal >= this.GetPrice(skill.Miner) || minesZenith)
 		{
 			// Zenith drones skip the cooldown and are neither charged nor counted as miners.
-			if (!checkAndSetCooldown(skill.Miner, GetFaction(skill.Mothership)) && !minesZenith)
+			if (!minesZenith && !checkAndSetCooldown(skill.Miner, GetFaction(skill.Mothership)))
 			{
 				return null;
 			}
@@ -1201,7 +1201,7 @@ public class PlayerScript : MonoBehaviour
 			GameObject go = null;
 			// Network and Singleplayer Spawning Options
 			if (Network.isServer || Network.isClient)
-				go = (GameObject)(Network.Instantiate(Resources.Load(GetFactionName(PlayerScript.skill.OffensiveSupport) + "OffensiveSupport"), minerSpawnPos(), this.transform.rotation, 0));
+				go = (GameObject)(Network.Instantiate(Resources.Load(GetFactionName(PlayerScript.skill.OffensiveSupport) + "OffensiveSupport"), pos, this.transform.rotation, 0));
 			else
 				go = (GameObject)Instantiate(Resources.Load(GetFactionName(PlayerScript.skill.OffensiveSupport) + "OffensiveSupport"), pos, this.transform.rotation);
 			
@@ -3965,7 +3965,10 @@ public class PlayerScript : MonoBehaviour
 		{
 			GameObject tempMarker = (GameObject)Instantiate(Resources.Load(tm));
 			LaserMarkerScript marker = (LaserMarkerScript)tempMarker.GetComponent("LaserMarkerScript");
-			marker.SetPositions(firingShip, ship1);
+			if (firingShipId == 1)
+				marker.SetPositions(mothership.laserLoc1, ship1);
+			else
+				marker.SetPositions(firingShip, ship1);
 
 			marker.isRemote = true;
 

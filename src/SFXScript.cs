@@ -111,7 +111,7 @@ public class SFXScript : MonoBehaviour {
 		if(music && trackIsPlaying && !music.isPlaying)
 		{
 			trackIsPlaying = false;
-			Destroy(music);
+			Destroy(music.gameObject);
 		}
 		
 		// A volume of 0 means "no override", so this call cannot force the music silent.

@@ -1274,7 +1274,8 @@ public class ScenarioScript : MonoBehaviour {
 			if(player1.energy>=energyMin*0.75f && !event2Triggered){
 				player2.mothership.weaponPower/=6f;
 				player2.mothership.maxHealth/=4;
-				player2.mothership.currentHealth=player2.mothership.maxHealth;
+				if(player2.mothership.currentHealth>player2.mothership.maxHealth)
+					player2.mothership.currentHealth=player2.mothership.maxHealth;
 
 				player2.metalStack*=0.5f;
 
@@ -1906,7 +1907,7 @@ public class ScenarioScript : MonoBehaviour {
 		{
 
 			// Spawn a miner towards the Zenith node unless we're at the limit
-			if(Time.time>zenithSpawnTime+zenithSpawnCooldown && player2.numZenithMiners()<=maxZeniths){
+			if(Time.time>zenithSpawnTime+zenithSpawnCooldown && player2.numZenithMiners()<maxZeniths){
 				zenithSpawnTime=Time.time;
 				MinerScript m=player2.CreateMiner(true);
 				m.node=cloneMine;

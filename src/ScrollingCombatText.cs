@@ -69,6 +69,7 @@ public class ScrollingCombatText : MonoBehaviour
 		if(kill)
 		{
 			alpha -= Time.deltaTime;
+			guiText.material.color = new Color(color.r,color.g,color.b, alpha);
 			return;
 		}
 		
@@ -174,9 +175,13 @@ public class ScrollingCombatText : MonoBehaviour
 		if(points <= 0)
 			return;
 		
-		// oneShot replaces the shown total; otherwise hits add up while the text is still active.
+		// oneShot replaces the shown total and counts up to it again; otherwise hits add up while
+		// the text is still active.
 		if(oneShot)
+		{
 			this.points = points;
+			amount = 0;
+		}
 		else
 			this.points += points;
 		

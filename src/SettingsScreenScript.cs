@@ -544,7 +544,7 @@ public class SettingsScreenScript : MonoBehaviour
 			}
 		}
 		
-		GUI.enabled = true;
+		GUI.enabled = visible;
 		
 		GUILayout.FlexibleSpace();
 		

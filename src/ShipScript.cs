@@ -835,13 +835,13 @@ public abstract class ShipScript : MonoBehaviour
         if (Time.time > driftChangeTimer) {
             if (cachedTransform.position.z > 12 || cachedTransform.position.z < -12) {
                 if (drift > 0)
-                    drift = Mathf.Abs(drift);
-                else
                     drift = -Mathf.Abs(drift);
+                else
+                    drift = Mathf.Abs(drift);
             }
             driftChangeTimer = Time.time + driftChangeDelay;
         }
-        if (cachedTransform.position.z < 12 || cachedTransform.position.z > -12)
+        if (cachedTransform.position.z < 12 && cachedTransform.position.z > -12)
             cachedTransform.Translate(Vector3.left * Time.deltaTime * drift); //slowly drift ship
         
     }
@@ -1170,6 +1170,7 @@ public abstract class ShipScript : MonoBehaviour
             int nCrw = (int)(this.transform.rotation.w * 1000);
             bool pe = false;
             int enemyStatus = -1;
+            if (puller) enemyStatus = puller.shipId;
             if (thrusters) pe = thrusters.enableEmission;
             bool attacking = nAttacking;
             bool isClone = this.isClone;

@@ -2795,7 +2795,7 @@ public class TestMenuScript : MonoBehaviour
         else
         {
             // When no faction is chosen, the menu falls into the random state. The mission array
-            // then stays empty, and the loop below indexes into it.
+            // then stays empty, and the loop below draws no cards.
             alliance = false;
             pirates = false;
             exiles = false;
@@ -2875,9 +2875,9 @@ public class TestMenuScript : MonoBehaviour
         {
             GUILayout.BeginHorizontal();
 
-            // Assumes each mission name array holds at least 8 entries. The card styles are named
+            // One card per mission name, 8 for each faction. The card styles are named
             // style + "-" + index, for example "Alliance-3".
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < missions.Length; i++)
             {
                 // The skin must contain one box style per faction and index, from "Alliance-0" to
                 // "Exile-7".

@@ -45,9 +45,9 @@ public class TextBoxScript : MonoBehaviour
         if (kill)
         {
             // Slides left to a point 10 pixels past the box's own width off screen. Dividing by
-            // timeScale keeps the slide speed the same when the game is slowed, but a timeScale of
-            // 0 divides by zero.
-            xOffset = Mathf.Lerp(xOffset, -10 - Screen.width / 2 - (width / 2), Time.deltaTime * 5 / Time.timeScale);
+            // timeScale keeps the slide speed the same when the game is slowed; while paused
+            // (timeScale 0) the box holds still.
+            xOffset = Mathf.Lerp(xOffset, -10 - Screen.width / 2 - (width / 2), Time.timeScale > 0 ? Time.deltaTime * 5 / Time.timeScale : 0);
 
             // Lerp only approaches its target, so the box is destroyed once it is within 5 pixels
             // of it.
@@ -60,7 +60,7 @@ public class TextBoxScript : MonoBehaviour
         {
             // The box eases toward the horizontal centre. With a 1024-wide screen and a 400-wide
             // box the target is 512 - 200 = 312.
-            xOffset = Mathf.Lerp(xOffset, Screen.width / 2 - (width / 2), Time.deltaTime * 5 / Time.timeScale);
+            xOffset = Mathf.Lerp(xOffset, Screen.width / 2 - (width / 2), Time.timeScale > 0 ? Time.deltaTime * 5 / Time.timeScale : 0);
 
             if (Mathf.Abs(xOffset - (Screen.width / 2 - (width / 2))) < 5)
             {

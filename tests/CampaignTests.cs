@@ -66,6 +66,18 @@ public class CampaignTests
 		game.Wait(0.5f);
 	}
 
+	/// <summary>Pauses from the menu, clicks the message box or panel away and unpauses: it slides off once the game runs again.</summary>
+	static void DismissWhilePaused(Game game, string box)
+	{
+		game.Click("MENU");
+		game.Click("PAUSE");
+		game.Click(box);
+		game.Click("UNPAUSE");
+		game.Click("MENU");
+		game.Wait(2);
+		Assert.DoesNotContain(GUI.Controls, c => c.Style == box);
+	}
+
 	static ShipScript Nearest(PlayerScript enemy)
 	{
 		return enemy.ships.Values.Where(s => !s.name.Contains("Miner")).OrderBy(s => s.transform.position.x).FirstOrDefault();
@@ -100,6 +112,7 @@ public class CampaignTests
 					Assert.NotNull(GameObject.Find("DummyAllianceFighterPrefab(Clone)"));
 					Until(game, () => Says(game, "Build 0 / 8 Fighters."), 120);
 					Assert.True(game.Shows("New Ship Unlocked") && game.Shows("fighter"));
+					DismissWhilePaused(game, "UnlockedWindow");
 					break;
 				case 1:
 					Until(game, () => Says(game, "Repair 0 / 300 damage."), 60, KeyCode.Alpha2);
@@ -150,6 +163,7 @@ public class CampaignTests
 					Assert.Equal(4, enemy.turrets.Count);
 					Assert.True(Says(game, "Await further instructions..."));
 					Until(game, () => game.Shows("The enemy has deployed Lightning Turrets to defend their base! We'll need some extra firepower to overcome them..."), 60);
+					DismissWhilePaused(game, "TextUpdate");
 					// Miners and Artillery, the extra firepower the update asks for against the turrets.
 					Until(game, () => Says(game, "Kill the enemy Frigate prototype."), 200, KeyCode.Alpha1, KeyCode.Alpha3);
 					Assert.True(enemy.firstBattleship.isPrototype);
