@@ -1499,21 +1499,21 @@ public class MainScript : MonoBehaviour {
         // Each call moves the window's alpha 10% of the remaining way toward its target. OnGUI can
         // run several times per frame, so the fade speed depends on the number of GUI events, not
         // on time.
-        float soundFadeRate = .1f;
+        float windowFadeRate = .1f;
         if (gShowHelpWindow) {
-            showHelpColor = Color.Lerp(showHelpColor, Color.white, soundFadeRate);
+            showHelpColor = Color.Lerp(showHelpColor, Color.white, windowFadeRate);
         } else {
-            showHelpColor = Color.Lerp(showHelpColor, Color.clear, soundFadeRate);
+            showHelpColor = Color.Lerp(showHelpColor, Color.clear, windowFadeRate);
         }
         if (gShowMenuWindow) {
-            showMenuColor = Color.Lerp(showMenuColor, Color.white, soundFadeRate);
+            showMenuColor = Color.Lerp(showMenuColor, Color.white, windowFadeRate);
         } else {
-            showMenuColor = Color.Lerp(showMenuColor, Color.clear, soundFadeRate);
+            showMenuColor = Color.Lerp(showMenuColor, Color.clear, windowFadeRate);
         }
         if (gShowResearchWindow) {
-            showResearchColor = Color.Lerp(showResearchColor, Color.white, soundFadeRate);
+            showResearchColor = Color.Lerp(showResearchColor, Color.white, windowFadeRate);
         } else {
-            showResearchColor = Color.Lerp(showResearchColor, Color.clear, soundFadeRate);
+            showResearchColor = Color.Lerp(showResearchColor, Color.clear, windowFadeRate);
         }
     }
 
