@@ -1538,8 +1538,8 @@ public class MainScript : MonoBehaviour {
     private void DrawSpyPane() {
         GUISkin temp = GUI.skin;
         GUI.skin = spySkin;
-        float spyWindidth = GUI.skin.GetStyle("SpyWindow").fixedWidth;
-        GUILayout.BeginArea(new Rect(Screen.width - spyWindidth, 0, spyWindidth, Screen.height));
+        float spyWindowWidth = GUI.skin.GetStyle("SpyWindow").fixedWidth;
+        GUILayout.BeginArea(new Rect(Screen.width - spyWindowWidth, 0, spyWindowWidth, Screen.height));
         GUILayout.BeginVertical();
 
         DrawSpyTile(PlayerScript.skill.Fighter);
@@ -1591,18 +1591,18 @@ public class MainScript : MonoBehaviour {
     /// </summary>
     private void ShowHelp() {
         GUI.color = showHelpColor;
-        float windowWindth = (Screen.width / 2) - HelpWindowWidth / 2;
-        GUILayout.BeginArea(new Rect(0, 0, windowWindth, Screen.height));
+        float sideWidth = (Screen.width / 2) - HelpWindowWidth / 2;
+        GUILayout.BeginArea(new Rect(0, 0, sideWidth, Screen.height));
         if (GUILayout.Button("", "OutterButton")) {
             gShowHelpWindow = false;
         }
         GUILayout.EndArea();
-        GUILayout.BeginArea(new Rect(windowWindth + HelpWindowWidth, 0, windowWindth, Screen.height));
+        GUILayout.BeginArea(new Rect(sideWidth + HelpWindowWidth, 0, sideWidth, Screen.height));
         if (GUILayout.Button("", "OutterButton")) {
             gShowHelpWindow = false;
         }
         GUILayout.EndArea();
-        GUILayout.BeginArea(new Rect(windowWindth, (Screen.height / 2) - HelpWindowHeight / 2, HelpWindowWidth, HelpWindowHeight));
+        GUILayout.BeginArea(new Rect(sideWidth, (Screen.height / 2) - HelpWindowHeight / 2, HelpWindowWidth, HelpWindowHeight));
         GUILayout.BeginVertical("HelpWindow");
 
         GUILayout.BeginHorizontal();
@@ -1763,18 +1763,18 @@ public class MainScript : MonoBehaviour {
 
     private void ShowMenu() {
         GUI.color = showMenuColor;
-        float windowWindth = (Screen.width / 2) - MenuWindowWidth / 2;
-        GUILayout.BeginArea(new Rect(0, 0, windowWindth, Screen.height));
+        float sideWidth = (Screen.width / 2) - MenuWindowWidth / 2;
+        GUILayout.BeginArea(new Rect(0, 0, sideWidth, Screen.height));
         if (GUILayout.Button("", "OutterButton")) {
             gShowMenuWindow = false;
         }
         GUILayout.EndArea();
-        GUILayout.BeginArea(new Rect(windowWindth + MenuWindowWidth, 0, windowWindth, Screen.height));
+        GUILayout.BeginArea(new Rect(sideWidth + MenuWindowWidth, 0, sideWidth, Screen.height));
         if (GUILayout.Button("", "OutterButton")) {
             gShowMenuWindow = false;
         }
         GUILayout.EndArea();
-        GUILayout.BeginArea(new Rect(windowWindth, (Screen.height / 2) - MenuWindowHeight / 2, MenuWindowWidth, MenuWindowHeight));
+        GUILayout.BeginArea(new Rect(sideWidth, (Screen.height / 2) - MenuWindowHeight / 2, MenuWindowWidth, MenuWindowHeight));
         GUILayout.BeginVertical("MenuWindow");
 
         GUILayout.Label("MENU", "MenuTitle");
@@ -1964,19 +1964,19 @@ public class MainScript : MonoBehaviour {
     private Color showResearchColor;
     private void ShowUpgradeWindow() {
         GUI.color = showResearchColor;
-        float windowWindth = (Screen.width / 2) - ResearchWindowWidth / 2;
-        GUILayout.BeginArea(new Rect(0, 0, windowWindth, Screen.height));
+        float sideWidth = (Screen.width / 2) - ResearchWindowWidth / 2;
+        GUILayout.BeginArea(new Rect(0, 0, sideWidth, Screen.height));
         if (GUILayout.Button("", "OutterButton")) {
             gShowResearchWindow = false;
         }
         GUILayout.EndArea();
-        GUILayout.BeginArea(new Rect(windowWindth + ResearchWindowWidth, 0, windowWindth, Screen.height));
+        GUILayout.BeginArea(new Rect(sideWidth + ResearchWindowWidth, 0, sideWidth, Screen.height));
         if (GUILayout.Button("", "OutterButton")) {
             gShowResearchWindow = false;
         }
         GUILayout.EndArea();
 
-        GUILayout.BeginArea(new Rect(windowWindth, (Screen.height / 2) - ResearchWindowHeight / 2, ResearchWindowWidth, ResearchWindowHeight));
+        GUILayout.BeginArea(new Rect(sideWidth, (Screen.height / 2) - ResearchWindowHeight / 2, ResearchWindowWidth, ResearchWindowHeight));
         GUILayout.BeginHorizontal("ResearchWindow");
         GUILayout.FlexibleSpace();
         GUILayout.BeginVertical();
