@@ -2224,24 +2224,24 @@ public class MainScript : MonoBehaviour {
     /// b and a must be within 1/255.
     /// </summary>
     private bool ColorRange(Color color1, Color color2, float range) {
-        bool temp = false;
-        bool temp2 = false;
-        bool temp3 = false;
-        bool temp4 = false;
+        bool redClose = false;
+        bool greenClose = false;
+        bool blueClose = false;
+        bool alphaClose = false;
         range = range / 255;
         if (Mathf.Abs(color1.r - color2.r) <= range) {
-            temp = true;
+            redClose = true;
         }
         if (Mathf.Abs(color1.g - color2.g) <= range) {
-            temp2 = true;
+            greenClose = true;
         }
         if (Mathf.Abs(color1.b - color2.b) <= range) {
-            temp3 = true;
+            blueClose = true;
         }
         if (Mathf.Abs(color1.a - color2.a) <= range) {
-            temp4 = true;
+            alphaClose = true;
         }
-        if (temp && temp2 && temp3 && temp4) {
+        if (redClose && greenClose && blueClose && alphaClose) {
             return true;
         }
         return false;
