@@ -1608,42 +1608,42 @@ public class MainScript : MonoBehaviour {
         GUILayout.BeginHorizontal();
         GUILayout.FlexibleSpace();
 
-        string temp = "HelpButton";
+        string buttonStyle = "HelpButton";
         // Help tabs are mutually exclusive: each tab button clears the other three flags.
         if (gHelpHotkey) {
-            temp += "Active";
+            buttonStyle += "Active";
         }
-        if (GUILayout.Button("HOTKEYS", temp)) {
+        if (GUILayout.Button("HOTKEYS", buttonStyle)) {
             gHelpHotkey = true;
             gHelpAlliance = false;
             gHelpExiles = false;
             gHelpPirates = false;
         }
-        temp = "HelpButton";
+        buttonStyle = "HelpButton";
         if (gHelpAlliance) {
-            temp += "Active";
+            buttonStyle += "Active";
         }
-        if (GUILayout.Button("ALLIANCE", temp)) {
+        if (GUILayout.Button("ALLIANCE", buttonStyle)) {
             gHelpHotkey = false;
             gHelpAlliance = true;
             gHelpExiles = false;
             gHelpPirates = false;
         }
-        temp = "HelpButton";
+        buttonStyle = "HelpButton";
         if (gHelpPirates) {
-            temp += "Active";
+            buttonStyle += "Active";
         }
-        if (GUILayout.Button("CYBORGS", temp)) {
+        if (GUILayout.Button("CYBORGS", buttonStyle)) {
             gHelpHotkey = false;
             gHelpAlliance = false;
             gHelpExiles = false;
             gHelpPirates = true;
         }
-        temp = "HelpButton";
+        buttonStyle = "HelpButton";
         if (gHelpExiles) {
-            temp += "Active";
+            buttonStyle += "Active";
         }
-        if (GUILayout.Button("EXILES", temp)) {
+        if (GUILayout.Button("EXILES", buttonStyle)) {
             gHelpHotkey = false;
             gHelpAlliance = false;
             gHelpExiles = true;
@@ -1740,8 +1740,8 @@ public class MainScript : MonoBehaviour {
         GUILayout.EndHorizontal();
 
         // The weapon and hull rows are drawn only when their text is non-empty.
-        string temp = PlayerScript.GetWeaponUpgradeText(activeHelpSkillTopic, faction);
-        if (temp != "") {
+        string upgradeText = PlayerScript.GetWeaponUpgradeText(activeHelpSkillTopic, faction);
+        if (upgradeText != "") {
             GUILayout.BeginHorizontal("HelpRow");
             GUILayout.FlexibleSpace();
             GUILayout.Label("", "HelpGreen");
@@ -1750,8 +1750,8 @@ public class MainScript : MonoBehaviour {
             GUILayout.EndHorizontal();
         }
         
-        temp = PlayerScript.GetHullUpgradeText(activeHelpSkillTopic, faction);
-        if (temp != "") {
+        upgradeText = PlayerScript.GetHullUpgradeText(activeHelpSkillTopic, faction);
+        if (upgradeText != "") {
             GUILayout.BeginHorizontal("HelpRow");
             GUILayout.FlexibleSpace();
             GUILayout.Label("", "HelpBlue");
