@@ -1069,7 +1069,7 @@ public class ScenarioScript : MonoBehaviour {
 			objective.UpdateObjective(0,"Defend and repair the mothership to full health.");
 
 			// Strange hack to prevent failure to properly round based on floats.
-			objective.UpdateObjective(1," - Current health: "+Mathf.FloorToInt(((float)player1.mothership.currentHealth/(float)player1.mothership.maxHealth)*100f)+"%");
+			objective.UpdateObjective(1," - Current health: "+Mathf.FloorToInt((player1.mothership.currentHealth/player1.mothership.maxHealth)*100f)+"%");
 			objective.UpdateObjective(2," - Reward at 50%: "+PlayerScript.GetShipName(PlayerScript.skill.Fighter,player1.GetFaction(PlayerScript.skill.Mothership))+" (Fighter)");
 			
 			if(player1.mothership.currentHealth>=player1.mothership.maxHealth){
@@ -1465,7 +1465,7 @@ public class ScenarioScript : MonoBehaviour {
 			if(event2Triggered){
 				objective.UpdateObjective(1," - Failed: Incoming sapper assault!");
 			}else{
-				objective.UpdateObjective(1," - Status: "+Mathf.FloorToInt(((float)cloneScript.currentHealth/(float)cloneScript.maxHealth)*100f)+"%");
+				objective.UpdateObjective(1," - Status: "+Mathf.FloorToInt((cloneScript.currentHealth/cloneScript.maxHealth)*100f)+"%");
 			}
 			objective.ShowObjective(2);
 			objective.UpdateObjective(2,"Destroy the rogue Cyborg mothership.");
