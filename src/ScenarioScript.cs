@@ -382,7 +382,7 @@ public class ScenarioScript : MonoBehaviour {
 	/// Only one update message is shown at a time. If a message is already showing, a new one is
 	/// dropped, not queued, so callers that must show their text call UpdateBoxKill first.
 	/// </summary>
-	private void UpdateTextBox(string p){
+	private void UpdateTextBox(string message){
 		if(updateBox==null){
 			GameObject gu=((GameObject)Instantiate(Resources.Load("TextBoxPrefab")));
 			updateBox=gu.GetComponent<TextBoxScript>();
@@ -393,7 +393,7 @@ public class ScenarioScript : MonoBehaviour {
 		}
 
 		updateBox.Title("Mission Update");
-		updateBox.AddLine(p);
+		updateBox.AddLine(message);
 		// Update messages stay up for 10 seconds, shorter than the intro.
 		updateBox.Timer(10);
 		updateBox.ShowUpdate();
@@ -1183,7 +1183,7 @@ public class ScenarioScript : MonoBehaviour {
 
 		int medicMin=3;
 		int dreadMin=8;
-		float dreadDelay=1f;
+		float warpDelay=1f;
 		
 		if(!introBox && !event1Triggered){
 			initFlag=true;
@@ -1191,10 +1191,10 @@ public class ScenarioScript : MonoBehaviour {
 			ShowUnlockedAbility(PlayerScript.skill.DefensiveSupport);
 			event1Triggered=true;
 		}
-		// After the intro, a gravity warp is created about once a second (dreadDelay) for the rest
+		// After the intro, a gravity warp is created about once a second (warpDelay) for the rest
 		// of the mission. warpTime starts at -1, so the first warp happens at once.
 		if(event1Triggered){
-			if(Time.time>warpTime+dreadDelay){
+			if(Time.time>warpTime+warpDelay){
 				warpTime=Time.time;
 				warp();
 			}
@@ -1801,7 +1801,7 @@ public class ScenarioScript : MonoBehaviour {
 		// IntroTextBox:
 		IntroTextBox();
 
-		int mn=7;
+		int burnMin=7;
 
 		if(!initFlag && !introBox){
 			player1.EnableSkill(PlayerScript.skill.Ability3,true);
@@ -1811,10 +1811,10 @@ public class ScenarioScript : MonoBehaviour {
 
 		if(!objective.IsComplete(0)){
 			// The burn count shown is capped at the 7-ship goal.
-			objective.UpdateObjective(0,"Burn "+(player1.numBurned()<=mn ? player1.numBurned():mn)+"/"+mn+" enemy ships.");
+			objective.UpdateObjective(0,"Burn "+(player1.numBurned()<=burnMin ? player1.numBurned():burnMin)+"/"+burnMin+" enemy ships.");
 			objective.ShowObjective(1);
 			objective.UpdateObjective(1," - Reward: +100 Metal");
-			if(player1.numBurned()>=mn){
+			if(player1.numBurned()>=burnMin){
 				objective.CompleteObjective(0);
 				PlayObjectiveCompleteSound();
 				main.BannerMessage("Objective Complete: +100 Metal");
