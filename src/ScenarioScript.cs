@@ -637,7 +637,7 @@ public class ScenarioScript : MonoBehaviour {
 			if(!objective.IsComplete(2)){
 				objective.UpdateObjective(2,"Deploy "+player1.bomberCount+" / "+bomberMin+" Artillery ships.");
 
-				if(player1.bomberCount >=5){
+				if(player1.bomberCount >=bomberMin){
 					objective.CompleteObjective(2);
 					objective.ShowObjective(3);
 					PlayObjectiveCompleteSound();
