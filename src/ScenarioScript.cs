@@ -2025,11 +2025,9 @@ public class ScenarioScript : MonoBehaviour {
 	void warp(){
 		int x,z;
 
-		Vector3 a=player1.mothership.cachedTransform.position;
-
 		// Random.Range with int arguments excludes the upper bound. If the motherships are closer
 		// than 60 units apart, the range is empty or reversed.
-		x=Random.Range((int)a.x+30,(int)player2.mothership.cachedTransform.position.x-30);
+		x=Random.Range((int)player1.mothership.cachedTransform.position.x+30,(int)player2.mothership.cachedTransform.position.x-30);
 		z=Random.Range(-zRange,zRange);
 
 		player1.AOEGravity(new Vector3(x,0,z));
