@@ -468,8 +468,8 @@ public class PlayerStats
             // Expects exactly "wins,losses". A missing field or a non-number throws here.
             string[] s = decode.Split(',');
 
-            wins = int.Parse(s[(int)(0)]);
-            losses = int.Parse(s[(int)(1)]);
+            wins = int.Parse(s[0]);
+            losses = int.Parse(s[1]);
          
         }
     }
@@ -529,9 +529,9 @@ public class PlayerStats
             string decode = Decode(unEncode, PROGRESS_ENCODE);
             string[] s = decode.Split(',');
 
-            allianceProgressValue = int.Parse(s[(int)(0)]);
-            cyborgProgressValue = int.Parse(s[(int)(1)]);
-            exileProgressValue = int.Parse(s[(int)(2)]);
+            allianceProgressValue = int.Parse(s[0]);
+            cyborgProgressValue = int.Parse(s[1]);
+            exileProgressValue = int.Parse(s[2]);
 
         }
     }
@@ -571,7 +571,7 @@ public class PlayerStats
             for (int i = 0; i < MissionsPerFaction; i++)
             {
                 scores[
-                (int)ShipScript.Faction.ALLIANCE, i] = int.Parse(s[(int)(i)]);
+                (int)ShipScript.Faction.ALLIANCE, i] = int.Parse(s[i]);
             }
         }
     }
@@ -606,7 +606,7 @@ public class PlayerStats
             for (int i = 0; i < MissionsPerFaction; i++)
             {
                 scores[
-                (int)ShipScript.Faction.PIRATES, i] = int.Parse(s[(int)(i)]);
+                (int)ShipScript.Faction.PIRATES, i] = int.Parse(s[i]);
             }
         }
     }
@@ -639,7 +639,7 @@ public class PlayerStats
             for (int i = 0; i < MissionsPerFaction; i++)
             {
                 scores[
-                (int)ShipScript.Faction.EXILES, i] = int.Parse(s[(int)(i)]);
+                (int)ShipScript.Faction.EXILES, i] = int.Parse(s[i]);
             }
         }
     }
@@ -681,7 +681,7 @@ public class PlayerStats
             {
                 try
                 {
-                    perks[i] = int.Parse(s[(int)(i)]);
+                    perks[i] = int.Parse(s[i]);
                 }
                 catch
                 {
