@@ -452,9 +452,7 @@ public class PlayerStats
         sb.Append(stats.wins);
         sb.Append(",");
         sb.Append(stats.losses);
-        // Uses the literal 22, which has to stay equal to STATS_ENCODE, or LoadStats will not read
-        // back what is saved here.
-        string encode = PlayerStats.Encode(sb.ToString(), 22);
+        string encode = PlayerStats.Encode(sb.ToString(), STATS_ENCODE);
 
         PlayerPrefs.SetString(statsKey, encode);
         PlayerPrefs.Save();
