@@ -56,12 +56,12 @@ public class GUIScript : MonoBehaviour {
 			
 			GUILayout.BeginHorizontal();
 			GUILayout.FlexibleSpace();
-			string pushro = string.Empty;
+			string prompt = string.Empty;
 			
 			if (subString == lines[lineIndex])
-				pushro = "<Push Enter>";
+				prompt = "<Push Enter>";
 			
-			GUILayout.Label(pushro);
+			GUILayout.Label(prompt);
 			GUILayout.EndHorizontal();
 								
 			GUILayout.EndVertical();
