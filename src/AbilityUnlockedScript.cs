@@ -57,7 +57,7 @@ public class AbilityUnlockedScript : MonoBehaviour {
 		// Width and height come from the skin in OnGUI, so Update sees 0 until the first GUI pass.
 		width = GUI.skin.GetStyle("UnlockedWindow").fixedWidth;
 		height = GUI.skin.GetStyle("UnlockedWindow").fixedHeight;
-		string faction = PlayerScript.GetFactionName(this.faction);
+		string factionName = PlayerScript.GetFactionName(this.faction);
 		
 		// An invisible button over the whole panel, so any click dismisses it.
 		if (GUI.Button( new Rect( xOffset, Screen.height/2 - height/2, width, height), string.Empty, "UnlockedWindow"))
@@ -83,7 +83,7 @@ public class AbilityUnlockedScript : MonoBehaviour {
 				GUILayout.BeginHorizontal();
 					GUILayout.FlexibleSpace();
 					// The icon style name is the faction name followed by the skill name.
-					GUILayout.Label(string.Empty, faction + skill);
+					GUILayout.Label(string.Empty, factionName + skill);
 					GUILayout.FlexibleSpace();
 				GUILayout.EndHorizontal();
 				
