@@ -121,17 +121,17 @@ public class SettingsScreenScript : MonoBehaviour
 		GUILayout.FlexibleSpace();
 		GUILayout.EndHorizontal();
 		
-		float XpPercent = barWidth;
+		float fillWidth = barWidth;
 		
 		GUILayout.FlexibleSpace();
 		
-		XpPercent = barWidth * sfx.sfxVolume;
+		fillWidth = barWidth * sfx.sfxVolume;
 		
-		if(XpPercent < .0F)
-			XpPercent = .0F;
+		if(fillWidth < .0F)
+			fillWidth = .0F;
 		
-		if(XpPercent > barWidth)
-			XpPercent = barWidth;
+		if(fillWidth > barWidth)
+			fillWidth = barWidth;
 			
 		//sfx bar
 		GUILayout.BeginHorizontal();
@@ -209,15 +209,15 @@ public class SettingsScreenScript : MonoBehaviour
 		//ui bar
 		GUILayout.FlexibleSpace();
 		
-		XpPercent = barWidth;
+		fillWidth = barWidth;
 		
-		XpPercent = barWidth * sfx.uiVolume;
+		fillWidth = barWidth * sfx.uiVolume;
 		
-		if(XpPercent < .0F)
-			XpPercent = .0F;
+		if(fillWidth < .0F)
+			fillWidth = .0F;
 		
-		if(XpPercent > barWidth)
-			XpPercent = barWidth;
+		if(fillWidth > barWidth)
+			fillWidth = barWidth;
 			
 		GUILayout.BeginHorizontal();
 		GUILayout.FlexibleSpace();
@@ -291,15 +291,15 @@ public class SettingsScreenScript : MonoBehaviour
 		//music bar
 		GUILayout.FlexibleSpace();
 		
-		XpPercent = barWidth;
+		fillWidth = barWidth;
 		
-		XpPercent = barWidth * sfx.musicVolume;
+		fillWidth = barWidth * sfx.musicVolume;
 		
-		if(XpPercent < .0F)
-			XpPercent = .0F;
+		if(fillWidth < .0F)
+			fillWidth = .0F;
 		
-		if(XpPercent > barWidth)
-			XpPercent = barWidth;
+		if(fillWidth > barWidth)
+			fillWidth = barWidth;
 			
 		GUILayout.BeginHorizontal();
 		GUILayout.FlexibleSpace();
