@@ -823,7 +823,7 @@ public class PlayerScript : MonoBehaviour
 				go = (GameObject)Instantiate(Resources.Load(GetFactionName(PlayerScript.skill.Miner) + "Miner"), minerSpawnPos(), this.transform.rotation);
 			
 			// Grab 'Moving' Script
-			MinerScript miner = (MinerScript)go.GetComponent<MinerScript>();
+			MinerScript miner = go.GetComponent<MinerScript>();
 			miner.transform.LookAt(mothership.transform);
 			
 			// Setup Miner
@@ -2097,11 +2097,11 @@ public class PlayerScript : MonoBehaviour
 		//Difficulty
 		if (getDifficulty() == 1)
 		{
-			ret = (int)((float)ret - 3);
+			ret = ret - 3;
 		}
 		if (getDifficulty() == 2)
 		{
-			ret = (int)((float)ret - 5);
+			ret = ret - 5;
 		}
 		
 		return ret;
@@ -2483,11 +2483,11 @@ public class PlayerScript : MonoBehaviour
 		//Difficulty
 		if (getDifficulty() == 1)
 		{
-			ret = (int)((float)ret - 3);
+			ret = ret - 3;
 		}
 		if (getDifficulty() == 2)
 		{
-			ret = (int)((float)ret - 5);
+			ret = ret - 5;
 		}
 		
 		return ret;
@@ -2676,11 +2676,11 @@ public class PlayerScript : MonoBehaviour
 		}
 		if (getDifficulty() == 1)
 		{
-			ret = (int)((float)ret - 3);
+			ret = ret - 3;
 		}
 		if (getDifficulty() == 2)
 		{
-			ret = (int)((float)ret - 5);
+			ret = ret - 5;
 		}
 
 		return ret;
