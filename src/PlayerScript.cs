@@ -3419,10 +3419,10 @@ public class PlayerScript : MonoBehaviour
 	/// <summary>
 	/// create a stationary turret for exile player
 	/// </summary>
-	/// <param name="vector3"></param>
-	internal void CreateLightningTurret(Vector3 vector3)
+	/// <param name="position"></param>
+	internal void CreateLightningTurret(Vector3 position)
 	{
-		GameObject go = (GameObject)Instantiate(Resources.Load("ExileLightningTurret"), vector3, this.transform.rotation);
+		GameObject go = (GameObject)Instantiate(Resources.Load("ExileLightningTurret"), position, this.transform.rotation);
 		go.name = GetFactionName(PlayerScript.skill.Mothership) + "LightningTurret(Player" + playerNumber + ")";
 		LaserShipScript script = (LaserShipScript)go.GetComponent("LaserShipScript");
 		script.SetPlayer(this);
@@ -3629,11 +3629,11 @@ public class PlayerScript : MonoBehaviour
 		}
 	}
 
-	internal void CallRPC(string p, RPCMode rPCMode, int shipId, float amount)
+	internal void CallRPC(string rpcName, RPCMode mode, int shipId, float amount)
 	{
 		if (this.networkView != null && MainScript.IsNetworkedGame())
 		{
-			this.networkView.RPC(p, rPCMode, new object[] { shipId, amount });
+			this.networkView.RPC(rpcName, mode, new object[] { shipId, amount });
 		}
 	}
 
@@ -3671,14 +3671,14 @@ public class PlayerScript : MonoBehaviour
 	{ 
 	}
 
-	internal void remote_firerocket_poison(int shipId, int targetId, Quaternion quaternion)
+	internal void remote_firerocket_poison(int shipId, int targetId, Quaternion rotation)
 	{
 		if (!Network.isServer && !Network.isClient)
 			return;
 		
 		if (this.networkView && MainScript.IsNetworkedGame())
 		{
-			this.networkView.RPC("rpc_poison_rocket", RPCMode.Others, shipId, targetId, quaternion);
+			this.networkView.RPC("rpc_poison_rocket", RPCMode.Others, shipId, targetId, rotation);
 		}
 	}
 
@@ -3716,11 +3716,11 @@ public class PlayerScript : MonoBehaviour
 		}
 	}
 
-	internal void remote_firerocket(int shipId, int targetId, Vector3 pos, Quaternion quaternion)
+	internal void remote_firerocket(int shipId, int targetId, Vector3 pos, Quaternion rotation)
 	{
 		if (MainScript.IsNetworkedGame() && this.networkView)
 		{
-			this.networkView.RPC("rpc_rocket", RPCMode.Others, shipId, targetId, pos, quaternion);
+			this.networkView.RPC("rpc_rocket", RPCMode.Others, shipId, targetId, pos, rotation);
 		}
 	}
 
@@ -3761,11 +3761,11 @@ public class PlayerScript : MonoBehaviour
 		}
 	}
 
-	internal void RPC_FireBullet(string type, int shipId, Quaternion quaternion)
+	internal void RPC_FireBullet(string type, int shipId, Quaternion rotation)
 	{
 		if (MainScript.IsNetworkedGame() && this.networkView)
 		{
-			this.networkView.RPC("rpc_bullet", RPCMode.Others, type, shipId, quaternion);
+			this.networkView.RPC("rpc_bullet", RPCMode.Others, type, shipId, rotation);
 		}
 	}
 	
@@ -3923,11 +3923,11 @@ public class PlayerScript : MonoBehaviour
 		}
 	}
 
-	internal void RPC_Chain(int firingShipId, int s1, int s2, int s3, int s4, int s5)
+	internal void RPC_Chain(int firingShipId, int ship1Id, int ship2Id, int ship3Id, int ship4Id, int ship5Id)
 	{
 		if (MainScript.IsNetworkedGame() && this.networkView)
 		{
-			this.networkView.RPC("rpc_chain", RPCMode.Others, firingShipId, s1, s2, s3, s4, s5);
+			this.networkView.RPC("rpc_chain", RPCMode.Others, firingShipId, ship1Id, ship2Id, ship3Id, ship4Id, ship5Id);
 		}
 	}
 
