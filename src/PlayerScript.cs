@@ -2433,10 +2433,10 @@ public class PlayerScript : MonoBehaviour
 	/// Sets the weapon rank of the skill.
 	/// </summary>
 	/// <param name="skill"></param>
-	/// <param name="p"></param>
-	private void UpdateRank(skill skill, int p)
+	/// <param name="rank"></param>
+	private void UpdateRank(skill skill, int rank)
 	{
-		ranks[(int)skill] = p;
+		ranks[(int)skill] = rank;
 	}
 	
 	/// <summary>
@@ -3353,33 +3353,33 @@ public class PlayerScript : MonoBehaviour
 	/// <summary>
 	/// method for setting a new ship's startup health
 	/// </summary>
-	/// <param name="p"></param>
-	internal void OverrideHealth(float p, skill s)
+	/// <param name="factor"></param>
+	internal void OverrideHealth(float factor, skill s)
 	{
 		// A value of 0 or below leaves the prefab's stats unchanged, because spawning only applies
 		// overrides greater than 0.
 		switch (s)
 		{
 		case PlayerScript.skill.Miner:
-			overrideMinerHealth = p;
+			overrideMinerHealth = factor;
 			break;
 		case PlayerScript.skill.Fighter:
-			overrideFighterHealth = p;
+			overrideFighterHealth = factor;
 			break;
 		case PlayerScript.skill.Bomber:
-			overrideBomberHealth = p;
+			overrideBomberHealth = factor;
 			break;
 		case PlayerScript.skill.Aoe:
-			overrideAOEHealth = p;
+			overrideAOEHealth = factor;
 			break;
 		case PlayerScript.skill.DefensiveSupport:
-			overrideDSHealth = p;
+			overrideDSHealth = factor;
 			break;
 		case PlayerScript.skill.OffensiveSupport:
-			overrideOSHealth = p;
+			overrideOSHealth = factor;
 			break;
 		case PlayerScript.skill.Big:
-			overrideBigHealth = p;
+			overrideBigHealth = factor;
 			break;
 		}
 	}
@@ -3388,29 +3388,29 @@ public class PlayerScript : MonoBehaviour
 	/// <summary>
 	/// method for setting a new ship's startup attack power
 	/// </summary>
-	/// <param name="p"></param>
+	/// <param name="factor"></param>
 	/// <param name="s"></param>
-	internal void OverridePower(float p, skill s)
+	internal void OverridePower(float factor, skill s)
 	{
 		switch (s)
 		{
 		case PlayerScript.skill.Fighter:
-			overrideFighterPower = p;
+			overrideFighterPower = factor;
 			break;
 		case PlayerScript.skill.Bomber:
-			overrideBomberPower = p;
+			overrideBomberPower = factor;
 			break;
 		case PlayerScript.skill.Aoe:
-			overrideAOEPower = p;
+			overrideAOEPower = factor;
 			break;
 		case PlayerScript.skill.DefensiveSupport:
-			overrideDSPower = p;
+			overrideDSPower = factor;
 			break;
 		case PlayerScript.skill.OffensiveSupport:
-			overrideOSPower = p;
+			overrideOSPower = factor;
 			break;
 		case PlayerScript.skill.Big:
-			overrideBigPower = p;
+			overrideBigPower = factor;
 			break;
 		}
 	}
