@@ -3940,13 +3940,13 @@ public class PlayerScript : MonoBehaviour
 		ShipScript firingShip = null;
 		
 		Vector3 lastPos = Vector3.zero;
-		string tm = "LaserMarker";
+		string markerName = "LaserMarker";
 		
 		// Id 1 fires from the mothership's laser point using the exile marker. Any other id uses
 		// the plain marker.
 		if (firingShipId == 1)
 		{
-			tm = "ExileLaserMarker";
+			markerName = "ExileLaserMarker";
 			if (mothership == null)
 				return;
 			lastPos = mothership.laserLoc1.position;
@@ -3963,7 +3963,7 @@ public class PlayerScript : MonoBehaviour
 		ShipScript ship1 = enemy.GetTargetById(ship1Id);
 		if (ship1)
 		{
-			GameObject tempMarker = (GameObject)Instantiate(Resources.Load(tm));
+			GameObject tempMarker = (GameObject)Instantiate(Resources.Load(markerName));
 			LaserMarkerScript marker = (LaserMarkerScript)tempMarker.GetComponent("LaserMarkerScript");
 			if (firingShipId == 1)
 				marker.SetPositions(mothership.laserLoc1, ship1);
@@ -3983,7 +3983,7 @@ public class PlayerScript : MonoBehaviour
 		ShipScript ship2 = enemy.GetTargetById(ship2Id);
 		if (ship2)
 		{
-			GameObject tempMarker = (GameObject)Instantiate(Resources.Load(tm));
+			GameObject tempMarker = (GameObject)Instantiate(Resources.Load(markerName));
 			LaserMarkerScript marker = (LaserMarkerScript)tempMarker.GetComponent("LaserMarkerScript");
 			marker.SetPositions(ship1, ship2);
 
@@ -3993,7 +3993,7 @@ public class PlayerScript : MonoBehaviour
 		ShipScript ship3 = enemy.GetTargetById(ship3Id);
 		if (ship3)
 		{
-			GameObject tempMarker = (GameObject)Instantiate(Resources.Load(tm));
+			GameObject tempMarker = (GameObject)Instantiate(Resources.Load(markerName));
 			LaserMarkerScript marker = (LaserMarkerScript)tempMarker.GetComponent("LaserMarkerScript");
 			marker.SetPositions(ship2, ship3);
 
@@ -4003,7 +4003,7 @@ public class PlayerScript : MonoBehaviour
 		ShipScript ship4 = enemy.GetTargetById(ship4Id);
 		if (ship4)
 		{
-			GameObject tempMarker = (GameObject)Instantiate(Resources.Load(tm));
+			GameObject tempMarker = (GameObject)Instantiate(Resources.Load(markerName));
 			LaserMarkerScript marker = (LaserMarkerScript)tempMarker.GetComponent("LaserMarkerScript");
 			marker.SetPositions(ship3, ship4);
 
@@ -4013,7 +4013,7 @@ public class PlayerScript : MonoBehaviour
 		ShipScript ship5 = enemy.GetTargetById(ship5Id);
 		if (ship5)
 		{
-			GameObject tempMarker = (GameObject)Instantiate(Resources.Load(tm));
+			GameObject tempMarker = (GameObject)Instantiate(Resources.Load(markerName));
 			LaserMarkerScript marker = (LaserMarkerScript)tempMarker.GetComponent("LaserMarkerScript");
 			marker.SetPositions(ship4, ship5);
 
