@@ -222,7 +222,7 @@ public abstract class ShipScript : MonoBehaviour
             healthBarPos = player.main.mainCamera.WorldToViewportPoint(transform.position);
             // The viewport y axis points up while GUI y points down, so it is flipped. offset
             // lifts the bar above the ship.
-            float yPos = ((float)(1.0f - healthBarPos.y) * Screen.height) - offset;
+            float yPos = ((1.0f - healthBarPos.y) * Screen.height) - offset;
             GUI.DrawTexture(new Rect((healthBarPos.x * Screen.width) - barWidth / 2, yPos, barWidth, barHeight), backdropTexture);
             // The fill width scales with the ratio. At 50% health on a 25-pixel bar, 12.5 pixels
             // are filled.
@@ -978,13 +978,13 @@ public abstract class ShipScript : MonoBehaviour
             lastCombat = Time.time;
             // The multiplier starts at 1. With default values, dread adds 1.5 (×2.5), last stand
             // subtracts 0.5 (×0.5), and both together give ×2.0. It is clamped so it never heals.
-            float drmgMult = 1;
+            float dmgMult = 1;
             if (isDreaded())
-                drmgMult += dreadValue;
+                dmgMult += dreadValue;
             if (isLastStanded())
-                drmgMult -= lastStandValue;
-            if (drmgMult < 0) drmgMult = 0;
-            amount *= drmgMult;
+                dmgMult -= lastStandValue;
+            if (dmgMult < 0) dmgMult = 0;
+            amount *= dmgMult;
             // shieldAmount is a fraction of damage absorbed: 0.3 lets 70% through, and 1 blocks
             // everything.
             if (isShielded)
@@ -1169,8 +1169,8 @@ public abstract class ShipScript : MonoBehaviour
             int nCrz = (int)(this.transform.rotation.z * 1000);
             int nCrw = (int)(this.transform.rotation.w * 1000);
             bool pe = false;
-            int enemyStatus = -1;
-            if (puller) enemyStatus = puller.shipId;
+            int pullerId = -1;
+            if (puller) pullerId = puller.shipId;
             if (thrusters) pe = thrusters.enableEmission;
             bool attacking = nAttacking;
             bool isClone = this.isClone;
@@ -1179,7 +1179,7 @@ public abstract class ShipScript : MonoBehaviour
             stream.Serialize(ref targetShipId);
             stream.Serialize(ref attacking);
             stream.Serialize(ref pe);
-            stream.Serialize(ref enemyStatus);
+            stream.Serialize(ref pullerId);
             stream.Serialize(ref nPlayerNumber);
             stream.Serialize(ref currentHealth);
             stream.Serialize(ref maxHealth);
