@@ -71,7 +71,7 @@ public class MinerScript : ShipScript {
 		}
 	}
 	
-	public override void SetRank(int rank, int poop) {
+	public override void SetRank(int weaponRank, int hullRank) {
 		//not applicable
 	}
 	
@@ -218,7 +218,7 @@ public class MinerScript : ShipScript {
 		
 		if (this.status == Status.Sending) {
 			// Leaving repair mode drops the mothership as a mining target.
-			if (this.mothership != null && this.miningTarget == ((Transform) this.mothership.cachedTransform).transform) {
+			if (this.mothership != null && this.miningTarget == this.mothership.cachedTransform.transform) {
 				this.miningTarget = null;
 				this.stopFiring();
 			}
@@ -249,10 +249,10 @@ public class MinerScript : ShipScript {
 				}
 			}
 			if (this.node != null) {
-				newTarget = ((MiningNodeScript)this.node).transform;
+				newTarget = this.node.transform;
 			}
 		} else if (this.status == Status.Returning) {
-			if (this.mothership) newTarget = ((MothershipScript)this.mothership).transform;
+			if (this.mothership) newTarget = this.mothership.transform;
 		}
 
 		// A null newTarget keeps the previous target instead of clearing it.
@@ -264,11 +264,11 @@ public class MinerScript : ShipScript {
 	MiningNodeScript GetClosestNode() {
 		MiningNodeScript closest = null;
 		foreach(MiningNodeScript node in this.player.GetNodes()) {
-			if ((MiningNodeScript)node == null)
+			if (node == null)
 				continue;
 			// The first free node seeds the search; later nodes replace it only when nearer and
 			// free.
-			if ((MiningNodeScript)closest == null) {
+			if (closest == null) {
 				if (node.current == null) closest = node;
 			} else if ((Vector3.Distance(this.cachedTransform.position, node.transform.position) < Vector3.Distance(this.cachedTransform.position, closest.transform.position)) && node.current == null) {
 				closest = node;
@@ -281,9 +281,9 @@ public class MinerScript : ShipScript {
 	MiningNodeScript GetClosestWaitingNode() {
 		MiningNodeScript closest = null;
 		foreach(MiningNodeScript node in this.player.GetNodes()) {
-			if ((MiningNodeScript)node == null)
+			if (node == null)
 				continue;
-			if ((MiningNodeScript)closest == null) {
+			if (closest == null) {
 				if (node.waiting == null) closest = node;
 			} else if ((Vector3.Distance(this.cachedTransform.position, node.transform.position) < Vector3.Distance(this.cachedTransform.position, closest.transform.position)) && node.waiting == null) {
 				closest = node;
