@@ -153,8 +153,7 @@ public class MothershipScript : BattleshipScript {
 			if (this.player.playerNumber != 2) direction = Vector3.left;
 			else direction = Vector3.right;
 			cachedTransform.Translate(direction * Time.deltaTime * this.driftRate);
-			Vector3 position = this.cachedTransform.position;
-			if (position.z > this.driftRange) {
+			if (this.cachedTransform.position.z > this.driftRange) {
 				this.driftDirection = false;
 			}
 		} else {
@@ -162,8 +161,7 @@ public class MothershipScript : BattleshipScript {
 			if (this.player.playerNumber != 2) direction = Vector3.right;
 			else direction = Vector3.left;
 			cachedTransform.Translate(direction * Time.deltaTime * this.driftRate);
-			Vector3 position = this.cachedTransform.position;
-			if (position.z < -this.driftRange) {
+			if (this.cachedTransform.position.z < -this.driftRange) {
 				this.driftDirection = true;
 			}
 		}		
