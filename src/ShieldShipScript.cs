@@ -115,11 +115,11 @@ public class ShieldShipScript : ShipScript {
 		// while the first one follows the shielded target and starts off.
 		shieldObj = (GameObject)Instantiate(Resources.Load(shieldUsed), transform.position, Quaternion.identity);
 		
-		ParticleEmitter at = shieldObj.GetComponent<ParticleEmitter>();
-		at.minSize = 2.5f;
-		at.maxSize = 2.5f;
-		at.transform.parent = transform;
-		at.emit = true;
+		ParticleEmitter ownShieldPE = shieldObj.GetComponent<ParticleEmitter>();
+		ownShieldPE.minSize = 2.5f;
+		ownShieldPE.maxSize = 2.5f;
+		ownShieldPE.transform.parent = transform;
+		ownShieldPE.emit = true;
 		
 		madeShield = true;
 	}
