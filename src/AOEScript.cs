@@ -113,8 +113,7 @@ public abstract class AOEScript: MonoBehaviour {
 		if (oneShot){
 			// A collider without a ShipScript is recorded but never reaches effect.
 			if (!alreadyHit.Contains(other)){
-				GameObject otherObj = other.gameObject;
-				ShipScript shipScript = (ShipScript)otherObj.GetComponent<ShipScript>();
+				ShipScript shipScript = other.gameObject.GetComponent<ShipScript>();
 				if (shipScript != null)
 					effect(shipScript);
 				alreadyHit.Add(other);
@@ -126,8 +125,7 @@ public abstract class AOEScript: MonoBehaviour {
 		if (!oneShot){
 			// Records the ship for the timed ticks. One-shot areas use OnTriggerStay instead.
 			if (!inRange.Contains(other)){
-				GameObject otherObj = other.gameObject;
-				ShipScript shipScript = (ShipScript)otherObj.GetComponent<ShipScript>();
+				ShipScript shipScript = other.gameObject.GetComponent<ShipScript>();
 				inRange.Add(shipScript);
 			}
 		}
@@ -137,8 +135,7 @@ public abstract class AOEScript: MonoBehaviour {
 		if (!oneShot){
 			// Removal waits until the next tick.
 			if (!leftRange.Contains(other)){
-				GameObject otherObj = other.gameObject;
-				ShipScript shipScript = (ShipScript)otherObj.GetComponent<ShipScript>();
+				ShipScript shipScript = other.gameObject.GetComponent<ShipScript>();
 				leftRange.Add(shipScript);
 			}
 		}
