@@ -16,9 +16,9 @@ public class AOEHealScript : AOEScript {
 	protected override void effect(ShipScript s){
 		if(isRemote || s == null)return;
 		// For example, maxHealth 200 and healPercent 0.25 give 50. Motherships are never healed.
-		int damageAmount = Mathf.RoundToInt(s.maxHealth*healPercent);
+		int healAmount = Mathf.RoundToInt(s.maxHealth*healPercent);
 		if (!s.name.Contains("Mothership"))
-			s.heal( damageAmount);
+			s.heal( healAmount);
 	}
 	protected override void kill(){
 		if( pe == null )
