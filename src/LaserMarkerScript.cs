@@ -27,7 +27,7 @@ public class LaserMarkerScript : MonoBehaviour {
 	// Use this for initialization
 	void Awake () {
 		spawnTime = Time.time;
-		line = (LineRenderer) this.GetComponent<LineRenderer> ();
+		line = this.GetComponent<LineRenderer> ();
 		line.material = mat1;
 		line.enabled = false;
 	}
