@@ -70,17 +70,17 @@ public class LaserShipScript : BattleshipScript {
 				
 		ShipScript lastShip = target;
 		
-		ShipScript firstHop = null;
+		ShipScript previousHop = null;
 		
 		GameObject newLaser = (GameObject) Instantiate(Resources.Load("LaserMarker"), lastShip.cachedTransform.position, lastShip.cachedTransform.rotation);
 		
 		LaserMarkerScript laser1 = (LaserMarkerScript) newLaser.GetComponent("LaserMarkerScript");			
 		
-		laser1.SetPositions((ShipScript) this, lastShip);
+		laser1.SetPositions(this, lastShip);
 		
 		laser1.SetDamage(weaponPower);
 		
-		firstHop = lastShip;
+		previousHop = lastShip;
 		
 		player.main.sfxScript.Play("Electricity", transform.position);
 		
@@ -114,12 +114,12 @@ public class LaserShipScript : BattleshipScript {
 			
 			laser1 = (LaserMarkerScript)newLaser.GetComponent("LaserMarkerScript");			
 			
-			laser1.SetPositions(firstHop,s);
+			laser1.SetPositions(previousHop,s);
 			
 			// Each hop loses laserPowerChange: power 100 with change 20 gives 80, 60, 40.
 			laser1.SetDamage(weaponPower - (i * laserPowerChange));
 			
-			firstHop = s;
+			previousHop = s;
 			
 			i++;
 		
@@ -156,16 +156,16 @@ public class LaserShipScript : BattleshipScript {
 			if ((player.enemy.ships)==null) {print ("ships!");}
 
 			foreach (KeyValuePair<int,ShipScript> pair in player.enemy.ships) {
-				ShipScript i1 = pair.Value;
-				if ((i1 == null) || (!(i1.isAlive())) || (i1.isMinion)) {
+				ShipScript candidate = pair.Value;
+				if ((candidate == null) || (!(candidate.isAlive())) || (candidate.isMinion)) {
 					continue;
 				}
-				float distance = Vector3.Distance(s.cachedTransform.position, i1.cachedTransform.position);
-				if (returnList.Contains(i1) || distance > maxHopRange || i1.Equals(s) || i1.Equals(firstHop)) {
+				float distance = Vector3.Distance(s.cachedTransform.position, candidate.cachedTransform.position);
+				if (returnList.Contains(candidate) || distance > maxHopRange || candidate.Equals(s) || candidate.Equals(firstHop)) {
 					continue;
 				}
 				if (distance < minDist) {
-					targetShip = i1;
+					targetShip = candidate;
 					minDist = distance;
 				}
 			}
