@@ -26,10 +26,8 @@ public class ShockBulletScript : MonoBehaviour {
 			killBullet();
 		}
 
-		Vector3 pos = transform.position;
-
 		// Kill bullet if outside screen bounds
-		if (pos.x > 250 || transform.position.x < -250) {
+		if (transform.position.x > 250 || transform.position.x < -250) {
 			killBullet();
 		}
 
