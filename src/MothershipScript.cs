@@ -233,14 +233,14 @@ public class MothershipScript : BattleshipScript {
 		if (exile){
 			List<ShipScript> tList = this.getTargetList(this.target);
 			ShipScript prev = this.target;
-			ShipScript firstHop = null;
+			ShipScript previousHop = null;
 			
 			//first hop
 			prefab = (GameObject) Instantiate(Resources.Load("ExileLaserMarker"), prev.cachedTransform.position, prev.cachedTransform.rotation);
 			LaserMarkerScript marker = (LaserMarkerScript) prefab.GetComponent("LaserMarkerScript");
 			marker.SetPositions(this.laserLoc1, prev);
 			marker.SetDamage(this.weaponPower);
-			firstHop = prev;
+			previousHop = prev;
 			int id1 = prev.shipId;
 			
 			int id2 = -1;
@@ -271,11 +271,11 @@ public class MothershipScript : BattleshipScript {
 				
 				prefab = (GameObject) Instantiate(Resources.Load("ExileLaserMarker"), t.cachedTransform.position, t.cachedTransform.rotation);
 				marker = (LaserMarkerScript) prefab.GetComponent("LaserMarkerScript");
-				marker.SetPositions(firstHop, t);
+				marker.SetPositions(previousHop, t);
 				// Damage falls by laserPowerChange per hop: power 100 with a change of 10 gives
 				// 90, 80 and so on.
 				marker.SetDamage(this.weaponPower - (index*this.laserPowerChange));
-				firstHop = t;
+				previousHop = t;
 				index++;
 				prev = t;
 			}
